@@ -1,0 +1,97 @@
+namespace Fenlenia
+{
+    // A timer that encapsulates the QueryPerformanceCounter API calls. (Win32 specific!!!)
+    public class CFenleniaTimer
+    {
+        private long m_frequency;       // ticks per second
+        private float m_timeScale;      // part of second per tick
+        private float m_lastTime;       // time when timer was reset
+        private long m_framesPerSecond;    // FPS 
+        private float m_elapsed;        // timer that resets every second to calc fps
+        private long m_fpsCounter;         // counter to calc frames per second
+        private float m_totalElapsed;   // total elapsed time - for all time calcs
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        private static extern int QueryPerformanceCounter(ref long x);
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        private static extern int QueryPerformanceFrequency(ref long x);
+
+        public CFenleniaTimer()
+        {
+            Reset();
+        }
+
+        public void Reset()
+        {
+            m_frequency = 0;
+            m_timeScale = 0;
+            m_lastTime = 0;
+            m_framesPerSecond = 0;
+            m_elapsed = 0;
+            m_fpsCounter = 0;
+            m_totalElapsed = 0;
+
+            // GetFrequency fills m_frequency, so it has to run before the time scale is derived
+            // from it.
+            GetFrequency();
+            // At 10,000,000 ticks per second this gives 1e-7 seconds per tick.
+            m_timeScale = 1.0f / m_frequency;
+        }
+
+        // frequency is how many ticks per second
+        public long GetFrequency()
+        {
+            QueryPerformanceFrequency(ref m_frequency);
+            return m_frequency;
+        }
+
+        // returns the current time
+        private long GetCounter()
+        {
+            // A ref argument must be definitely assigned before the call.
+            long ticks = 0;
+            QueryPerformanceCounter(ref ticks);
+            return ticks;
+        }
+
+        // Returns the elapsed time between frames (or between when GetDeltaTime is called)
+        public float GetDeltaTime()
+        {
+            float deltaTime = 0;
+            long now = GetCounter();    // get current tick count
+
+            // convert to elapsed time
+            float partsOfSeconds = now * m_timeScale;    // Apply Timer Scale 
+            deltaTime = partsOfSeconds - m_lastTime;   // Calculate Elapsed Time
+            m_lastTime = partsOfSeconds;                  // Update Timer
+
+            // last second elapsed time for frames per second counter
+            m_elapsed += deltaTime;
+            m_totalElapsed += deltaTime;
+            m_fpsCounter++;
+            // Reports stay 0 until the first window of more than one second closes.
+            if (m_elapsed > 1.0f) // if it has been 1 second
+            {
+                // The count of frames in the window is used as-is, not divided by the window's
+                // length, so 61 frames in 1.02 s reports 61.
+                m_framesPerSecond = m_fpsCounter;
+                m_fpsCounter = 0;
+                // Time past the one-second mark is dropped, not carried into the next window.
+                m_elapsed = 0;
+            }
+
+            return deltaTime;
+        }
+
+        public long GetFramesPerSecond()
+        {
+            return m_framesPerSecond;
+        }
+
+        public float GetTotalElapsedTime()
+        {
+            return m_totalElapsed;
+        }
+    }
+}
