@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
+using MessageBox = System.Windows.Forms.MessageBox;
 
 using Epings.Core;
 using Epings.GUI;
@@ -124,11 +125,11 @@ namespace Epings
                     // loops walk. A count of 3 is therefore followed by exactly ObstacleCircle0 to
                     // ObstacleCircle2.
                     saveStr += "  <LevelInformation string=\"ObstacleCircleCount\" dataType=\"INTEGER\" data=\"" +
-                               outObstacles[(int)(OBSTACLE.CIRCLE)].Count +
+                               outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_CIRCLE)].Count +
                                "\"></LevelInformation>\r\n";
 
                     saveStr += "  <LevelInformation string=\"ObstacleBoxCount\" dataType=\"INTEGER\" data=\"" +
-                               outObstacles[(int)(OBSTACLE.BOX)].Count +
+                               outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_BOX)].Count +
                                "\"></LevelInformation>\r\n";
 
                     // This count is taken from the level data, and the LevelDevice entries below
@@ -205,7 +206,7 @@ namespace Epings
 
                     // Save the parameters for all the circular obstacles.
                     i2 = 0;
-                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE.CIRCLE)])
+                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_CIRCLE)])
                     {
                         String prefix = "ObstacleCircle" + (i2).ToString();
 
@@ -242,7 +243,7 @@ namespace Epings
 
                     // Save the parameters for all the box obstacles.
                     i2 = 0;
-                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE.BOX)])
+                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_BOX)])
                     {
                         String prefix = "ObstacleBox" + (i2).ToString();
 

@@ -13,7 +13,7 @@ using Fenlenia.Verlet;
 using Epings.Core;
 using Epings.GUI;
 using Epings.Properties;
-using Epings.GUI.GameHUD;
+using static Epings.GUI.GameHUD;
 
 namespace Epings
 {
@@ -90,6 +90,12 @@ namespace Epings
         /// </summary>
         void DoEvents()
         {
+            // user32 exists only on Windows; elsewhere (Mono) the framework pumps the queue.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                Application.DoEvents();
+                return;
+            }
             MSG msg = new MSG();
             while (PeekMessage(ref msg, 0, 0, 0, PeekMessageOption.PM_REMOVE))
             {
@@ -1429,9 +1435,9 @@ namespace Epings
                 e.Result = new UpdateResult(UpdateResult.UpdateTypes.NewApplicationUpdate);
                 return;
             }
-            if (!Patcher.CheckNewLevels())
+            if (Patcher.CheckNewLevels())
             {
-                e.Result = new UpdateResult(UpdateResult.UpdateTypes.NewApplicationUpdate);
+                e.Result = new UpdateResult(UpdateResult.UpdateTypes.NewLevelUpdate);
             }
         }
 

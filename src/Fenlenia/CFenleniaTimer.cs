@@ -1,6 +1,7 @@
 namespace Fenlenia
 {
-    // A timer that encapsulates the QueryPerformanceCounter API calls. (Win32 specific!!!)
+    // A timer over the high-resolution performance counter, read through Stopwatch (which is
+    // QueryPerformanceCounter on Windows and runs under Mono too).
     public class CFenleniaTimer
     {
         private long m_frequency;       // ticks per second
@@ -10,12 +11,6 @@ namespace Fenlenia
         private float m_elapsed;        // timer that resets every second to calc fps
         private long m_fpsCounter;         // counter to calc frames per second
         private float m_totalElapsed;   // total elapsed time - for all time calcs
-
-        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern int QueryPerformanceCounter(ref long x);
-
-        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern int QueryPerformanceFrequency(ref long x);
 
         public CFenleniaTimer()
         {
@@ -42,17 +37,14 @@ namespace Fenlenia
         // frequency is how many ticks per second
         public long GetFrequency()
         {
-            QueryPerformanceFrequency(ref m_frequency);
+            m_frequency = System.Diagnostics.Stopwatch.Frequency;
             return m_frequency;
         }
 
         // returns the current time
         private long GetCounter()
         {
-            // A ref argument must be definitely assigned before the call.
-            long ticks = 0;
-            QueryPerformanceCounter(ref ticks);
-            return ticks;
+            return System.Diagnostics.Stopwatch.GetTimestamp();
         }
 
         // Returns the elapsed time between frames (or between when GetDeltaTime is called)

@@ -1077,7 +1077,7 @@ namespace Epings.GUI
                 20,
                 1,
                 new CPointBase(2.0f, 185.0f),
-                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.LeftSpinners) > 0));
+                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RotatorLeft) > 0));
 
             // Left Fast Spinner
             m_buttons.Add(new GameHUDButton(m_physicsSystem,
@@ -1085,7 +1085,7 @@ namespace Epings.GUI
               60,
               2,
               new CPointBase(8.0f, 245.0f),
-              _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.LeftFastSpinners) > 0));
+              _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RotatorLeftFast) > 0));
 
 
             // Right Fast Spinners
@@ -1096,7 +1096,7 @@ namespace Epings.GUI
 				new CPointBase(8.0f, 305.0f),
 				_deviceDropCallback, 
 				true,
-                (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RightFastSpinners) > 0));
+                (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RotatorRightFast) > 0));
 
             // Right Spinners
 			m_buttons.Add(new GameHUDButton(m_physicsSystem, 
@@ -1106,7 +1106,7 @@ namespace Epings.GUI
 				new CPointBase(2.0f, 365.0f),
 				_deviceDropCallback,
 				true,
-                (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RightSpinners) > 0));
+                (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.RotatorRight) > 0));
 
             // Gravity Field
 			m_buttons.Add(new GameHUDButton(m_physicsSystem, 
@@ -1114,7 +1114,7 @@ namespace Epings.GUI
 				100,
 				1,
 				new CPointBase(748.0f, 185.0f),
-				_deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.GravityWell) > 0));
+				_deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.GravityField) > 0));
 
             // Strong Gravity Field
 			m_buttons.Add(new GameHUDButton(m_physicsSystem, 
@@ -1122,7 +1122,7 @@ namespace Epings.GUI
 				200,
 				2,
 				new CPointBase(742.0f, 245.0f),
-                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.StrongGravityWell) > 0));
+                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.GravityFieldStrong) > 0));
 
             // Strong Anti Missile Turret
 			m_buttons.Add(new GameHUDButton(m_physicsSystem, 
@@ -1130,7 +1130,7 @@ namespace Epings.GUI
 				100,
 				2,
 				new CPointBase(742.0f, 305.0f),
-                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.StrongAntiMissileTurret) > 0));
+                _deviceDropCallback, (initialDevices & LevelLayout.LevelInformation.HudDeviceTypes.AntiMissileTurretStrong) > 0));
 
             // Anti Missile Turret
 			m_buttons.Add(new GameHUDButton(m_physicsSystem, 

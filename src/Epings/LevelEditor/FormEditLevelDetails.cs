@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using Epings.Core;
 using Epings.GUI;
 using Fenlenia;
-using LevelLayout;
-using LevelEdLevelLayout;
+using static Epings.LevelLayout;
+using static Epings.LevelEdLevelLayout;
 
 namespace Epings.LevelEditor 
 {

@@ -23,5 +23,8 @@ namespace Fenlenia.Verlet
 
         OBSTACLE_ALLOW_CREATE_INSIDE    = 1 << 10,      ////< An extended use should be assigned. This obstacle is marked as walkable, and does not contain walls. At the very least, this obstacle must be hidden. This data also must be stored in the xml file per level for scoring and download reasons.
 	    OBSTACLE_USER_PLACED			= 1 << 11,		///< This obstacle was placed by the user, and it is not normal for existing in a level xml file and is just placed their for reference. 
+	    OBSTACLE_VERTICAL				= 1 << 12,		///< This obstacle stands upright in the level; plain circles and boxes get it.
+	    OBSTACLE_COLLIDABLE				= 1 << 13,		///< Objects collide with this obstacle.
+	    OBSTACLE_DEFAULT				= OBSTACLE_STATIC | OBSTACLE_VISIBLE,	///< A level's obstacle: static and drawn.
     }
 }

@@ -14,5 +14,6 @@ namespace Fenlenia.Verlet
 	    /// </summary>
 	    OBSTACLE_BOX,					///< This obstacle is an oriented bounding box; it has a length, width, and orientation. To be used as a compoundable obstacle.
 	    OBSTACLE_MAX,					///< Dummy to allow for gui and level editor tabbing.
+	    OBSTACLE_NOT_INITIALIZED = OBSTACLE_NONE,	///< The type of an obstacle that has not been created yet.
 	}
 }

@@ -1,0 +1,15 @@
+using Epings.Strings;
+
+namespace Epings.Core
+{
+    /// <summary>
+    /// Looks up the game's texts in the string table (Strings/StringResource.resx).
+    /// </summary>
+    public static class StringHelper
+    {
+        public static string Get(string key)
+        {
+            return StringResource.ResourceManager.GetString(key, StringResource.Culture);
+        }
+    }
+}
