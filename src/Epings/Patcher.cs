@@ -46,9 +46,20 @@ namespace Epings
             return Request("details.html?" + listingOrPost) ?? string.Empty;
         }
 
+        /// <summary>
+        /// Opens the address with the desktop's browser. Mono's shell execute does not hand
+        /// addresses on to the desktop, so there xdg-open is started directly.
+        /// </summary>
         public static void OpenUrlInNewProcess(string url)
         {
-            Process.Start(url);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                Process.Start(url);
+            }
+            else
+            {
+                Process.Start("xdg-open", "\"" + url + "\"");
+            }
         }
 
         private static T RequestDocument<T>(string document) where T : class
