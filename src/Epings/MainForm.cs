@@ -890,6 +890,7 @@ namespace Epings
             // Finish data is reset here for every start. The next and previous file paths are
             // looked up by the title set just above, so that title must be assigned first.
             PlayerInteraction.Instance.LevelFinishEpingsDied = 0;
+            PlayerInteraction.Instance.LevelReset();
             PlayerInteraction.Instance.LevelFinishTitle = m_levelsManager.GetLevelTitleByFilename(levelFilepath);
             PlayerInteraction.Instance.LevelFinishNextTitle=m_levelsManager.GetNextLevelTitleByFilename(levelFilepath);
             PlayerInteraction.Instance.LevelFinishPrevTitle = m_levelsManager.GetPreviousLevelTitleByFilename(levelFilepath);
