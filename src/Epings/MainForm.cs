@@ -1055,6 +1055,9 @@ namespace Epings
 
             Hide();
             BulletManager.ClearBullets();
+            // The editor's loop runs inside this click; the release that follows must not
+            // press the Editor button a second time.
+            m_mouseLeftDown = false;
             
             EpingsLevelEditor f = new EpingsLevelEditor();
             f.Run();
