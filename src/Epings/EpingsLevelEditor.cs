@@ -273,6 +273,11 @@ namespace Epings
             {
                 layout.SaveLevelLayout();
             }
+            // The layout file holds every level's entry, so none of them is unsaved now.
+            foreach (LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutData in layout.GetLevelLayoutList())
+            {
+                levelLayoutData.HasChanged = layout.HasChanged;
+            }
         }
 
         /// <summary>
