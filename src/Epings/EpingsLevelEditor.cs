@@ -229,24 +229,30 @@ namespace Epings
             {
                 return;
             }
-            if (String.IsNullOrEmpty(_levelData.LevelFilepath))
+            string filepath = String.IsNullOrEmpty(_levelData.LevelFilepath) ? AskSaveFilepath("LevelEditorLevelFilter", "LevelEditorSaveLevelTitle") : _levelData.LevelFilepath;
+            if (filepath == null)
             {
-                SaveFileDialog dialog = new SaveFileDialog
-                {
-                    InitialDirectory = FolderHelper.GetLevelsFolder(),
-                    Filter = StringHelper.Get("LevelEditorLevelFilter"),
-                    Title = StringHelper.Get("LevelEditorSaveLevelTitle")
-                };
-                if (dialog.ShowDialog() != DialogResult.OK)
-                {
-                    return;
-                }
-                _levelData.LevelFilepath = dialog.FileName;
+                return;
             }
+            _levelData.LevelFilepath = filepath;
             if (new LevelEdData(_physicsSystem, _levelData).SaveLevel(Path.Combine(FolderHelper.GetLocalAppDataEpingsFolder(), _levelData.LevelFilepath)))
             {
                 _levelData.HasChanged = false;
             }
+        }
+
+        /// <summary>
+        /// Asks where to save in the levels folder; null when cancelled.
+        /// </summary>
+        private static string AskSaveFilepath(string filterKey, string titleKey)
+        {
+            SaveFileDialog dialog = new SaveFileDialog
+            {
+                InitialDirectory = FolderHelper.GetLevelsFolder(),
+                Filter = StringHelper.Get(filterKey),
+                Title = StringHelper.Get(titleKey)
+            };
+            return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : null;
         }
 
         private void SaveLevelLayout()
@@ -256,23 +262,12 @@ namespace Epings
             {
                 return;
             }
-            if (String.IsNullOrEmpty(layout.Filepath))
+            string filepath = String.IsNullOrEmpty(layout.Filepath) ? AskSaveFilepath("LevelEditorLevelLayoutFilter", "LevelEditorSaveLevelLayoutTitle") : layout.Filepath;
+            if (filepath == null)
             {
-                SaveFileDialog dialog = new SaveFileDialog
-                {
-                    InitialDirectory = FolderHelper.GetLevelsFolder(),
-                    Filter = StringHelper.Get("LevelEditorLevelLayoutFilter"),
-                    Title = StringHelper.Get("LevelEditorSaveLevelLayoutTitle")
-                };
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    layout.SaveLevelLayout(dialog.FileName);
-                }
+                return;
             }
-            else
-            {
-                layout.SaveLevelLayout();
-            }
+            layout.SaveLevelLayout(filepath);
             // The layout file holds every level's entry, so none of them is unsaved now.
             foreach (LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutData in layout.GetLevelLayoutList())
             {
