@@ -63,7 +63,7 @@ namespace Epings
                     new BinaryFormatter().Serialize(file, HighScoreList);
                 }
             }
-            catch (IOException)
+            catch (System.Exception)
             {
                 // Do nothing - don't crash if the user does not have permissions.
             }
