@@ -77,7 +77,8 @@ namespace Epings.Tests
             Hyperlink link = new Hyperlink(url, new CPointBase(465, 560), 400, 20);
 
             Assert.Equal(BUTTON_STATE.BS_MOUSEDOWN, link.UpdateWithMouse(new CPointBase(500, 570), true));
-            for (int i = 0; i < 50 && !File.Exists(log); i++)
+            // The browser stand-in runs as its own process; wait until it has written the line.
+            for (int i = 0; i < 50 && !(File.Exists(log) && File.ReadAllText(log).EndsWith("\n")); i++)
             {
                 Thread.Sleep(100);
             }
