@@ -12,12 +12,21 @@ namespace Fenlenia
     public static class CFenleniaRenderUtil
     {
         private static Font m_textFont = new Font("Arial", 10);
-        private static Brush m_textBrush = new SolidBrush(Color.Yellow);
+        private static SolidBrush m_textBrush = new SolidBrush(Color.Yellow);
         private static Stack<Font> m_fontStack = new Stack<Font>();
+        private static Dictionary<string, Font> m_fontCache = new Dictionary<string, Font>();
 
+        /// <summary>
+        /// Callers set their font on every draw, so each name and size is created once and kept.
+        /// </summary>
         public static void SetTextFont(string fontName, float fontHeight)
         {
-            m_textFont = new Font(fontName, fontHeight);
+            string key = fontName + "/" + fontHeight;
+            if (!m_fontCache.TryGetValue(key, out m_textFont))
+            {
+                m_textFont = new Font(fontName, fontHeight);
+                m_fontCache.Add(key, m_textFont);
+            }
         }
 
         public static void SetTextFont(Font font)
@@ -32,7 +41,10 @@ namespace Fenlenia
 
         public static void SetTextBrush(Color color)
         {
-            m_textBrush = new SolidBrush(color);
+            if (m_textBrush.Color != color)
+            {
+                m_textBrush = new SolidBrush(color);
+            }
         }
 
         public static void SaveFontState()
