@@ -7,7 +7,6 @@ using Epings.Core;
 using Epings.LevelEditor;
 using Fenlenia;
 using Fenlenia.Verlet;
-using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace Epings
 {
@@ -271,7 +270,7 @@ namespace Epings
             // The layout file holds every level's entry, so none of them is unsaved now.
             foreach (LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutData in layout.GetLevelLayoutList())
             {
-                levelLayoutData.HasChanged = layout.HasChanged;
+                levelLayoutData.HasChanged = false;
             }
         }
 

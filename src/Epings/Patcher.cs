@@ -13,7 +13,7 @@ namespace Epings
     /// levelsets.json (a LevelsetUpdate) and the details page. When it cannot be reached there is
     /// no update.
     /// </summary>
-    public static class Patcher
+    public class Patcher
     {
         public static VersionUpdate VersionUpdate { get; private set; }
         public static LevelsetUpdate LevelsetUpdate { get; private set; }
@@ -71,10 +71,6 @@ namespace Epings
         private static string Request(string document)
         {
             string serviceUrl = ConfigurationManager.AppSettings["UpdateServiceUrl"];
-            if (String.IsNullOrEmpty(serviceUrl))
-            {
-                return null;
-            }
             try
             {
                 using (WebClient client = new WebClient())

@@ -9,7 +9,7 @@ namespace Fenlenia
     /// restore. Rectangles drawn with a pen, circles and images are placed by their centre; filled
     /// rectangles of one colour or brush, and text, by their top-left corner.
     /// </summary>
-    public static class CFenleniaRenderUtil
+    public class CFenleniaRenderUtil
     {
         private static Font m_textFont = new Font("Arial", 10);
         private static SolidBrush m_textBrush = new SolidBrush(Color.Yellow);

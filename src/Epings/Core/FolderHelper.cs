@@ -7,7 +7,7 @@ namespace Epings.Core
     /// Where the game's data lives: the Epings folder under the user's local application data,
     /// which the installer fills. Level paths such as ./lvls/levelMainMenu.elf are relative to it.
     /// </summary>
-    public static class FolderHelper
+    public class FolderHelper
     {
         public static string GetLocalAppDataEpingsFolder()
         {

@@ -5,7 +5,7 @@ namespace Epings.Core
     /// <summary>
     /// Looks up the game's texts in the string table (Strings/StringResource.resx).
     /// </summary>
-    public static class StringHelper
+    public class StringHelper
     {
         public static string Get(string key)
         {
