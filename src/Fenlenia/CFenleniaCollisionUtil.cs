@@ -35,23 +35,18 @@ namespace Fenlenia
 
             // Vector from the point to the start of the line.
             CPointBase vectorPoint = p - lineA;
-            vectorPoint.Normalise();
 
-            // Projection of point along the line.
+            // Projection of point along the line, clamped to the segment.
             float dotProduct = CPointBase.DotProduct(vectorVector, vectorPoint);
 
-            // The dot product is taken between two unit vectors, so it lies in [-1, 1]. The clamp
-            // against vectorLength therefore only has an effect when the segment is shorter than
-            // 1.
             if (dotProduct < 0)
-                return 0.0f;
+                dotProduct = 0.0f;
 
-            // The result is the cosine of the angle between the line and the point, not a
-            // distance. A point at a right angle to the line returns 0.
             if (dotProduct > vectorLength)
-                return vectorLength;
+                dotProduct = vectorLength;
 
-            return dotProduct;
+            // The distance from p to the nearest point of the segment.
+            return (p - (lineA + vectorVector * dotProduct)).Length();
         }
 
         [Obsolete("Use PointCircleCollideFast instead, this is really slow")]
@@ -138,13 +133,9 @@ namespace Fenlenia
             if (p.x > boxMin.x && p.x < boxMax.x && p.y > boxMin.y && p.y < boxMax.y)
                 return POINT_CLASSIFICATION.INSIDE;
 
-            // Only the four exact corners count as INTERSECTING. A point on an edge away from a
-            // corner falls through to OUTSIDE.
-            if (p.x == boxMin.x || p.x == boxMax.x)
-            {
-                if (p.y == boxMin.y || p.y == boxMax.y)
-                    return POINT_CLASSIFICATION.INTERSECTING;
-            }
+            // Not inside but within the closed box: the point lies on an edge or a corner.
+            if (p.x >= boxMin.x && p.x <= boxMax.x && p.y >= boxMin.y && p.y <= boxMax.y)
+                return POINT_CLASSIFICATION.INTERSECTING;
             
             return POINT_CLASSIFICATION.OUTSIDE;
         }
@@ -162,11 +153,8 @@ namespace Fenlenia
             if (p.x > boxMin.x && p.x < boxMax.x && p.y > boxMin.y && p.y < boxMax.y)
                 return POINT_CLASSIFICATION.INSIDE;
 
-            if (p.x == boxMin.x || p.x == boxMax.x)
-            {
-                if (p.y == boxMin.y || p.y == boxMax.y)
-                    return POINT_CLASSIFICATION.INTERSECTING;
-            }
+            if (p.x >= boxMin.x && p.x <= boxMax.x && p.y >= boxMin.y && p.y <= boxMax.y)
+                return POINT_CLASSIFICATION.INTERSECTING;
 
             return POINT_CLASSIFICATION.OUTSIDE;
         }
@@ -225,16 +213,16 @@ namespace Fenlenia
             {
                 // Default satisfactory response: p is on the left or right side of the bounding box, we'll return a normal
                 // that just flips the velocity up or down, doesn't need to be 1:1 correct.
-                if (((p.x < (box.x - size.x))) || (distL < size.x && distL < distR && distL < distT && distL < distB))
+                if (((p.x < (box.x - size.x))) || (distL < size.x && distL <= distR && distL <= distT && distL <= distB))
                     normal.x = -1;
-                else if ((p.x > (box.x + size.x)) || (distR < size.x && distR < distL && distR < distT && distR < distB))
+                else if ((p.x > (box.x + size.x)) || (distR < size.x && distR <= distL && distR <= distT && distR <= distB))
                     normal.x = 1;
                 
                 // Default satisfactory response: p is top or below the bounding box, we'll return a normal that just flips the
                 // velocity left or right.
-                if (((p.y < (box.y - size.y))) || (distT < size.x && distT < distB && distT < distL && distT < distR))
+                if (((p.y < (box.y - size.y))) || (distT < size.x && distT <= distB && distT <= distL && distT <= distR))
                     normal.y = -1;
-                else if ((p.y > (box.y + size.y)) || (distB < size.x && distB < distT && distB < distL && distB < distR))
+                else if ((p.y > (box.y + size.y)) || (distB < size.x && distB <= distT && distB <= distL && distB <= distR))
                     normal.y = 1;
             }
             else if (result == POINT_CLASSIFICATION.OUTSIDE)
@@ -325,9 +313,10 @@ namespace Fenlenia
             CPointBase vectorVector = lineB - lineA;
             CPointBase vectorPoint = p - lineA;
             
-            // The length is captured before normalising, because Normalise changes vectorPoint in
-            // place.
+            // The lengths are captured before normalising, because Normalise changes the vectors
+            // in place.
             float vectorPointLength = vectorPoint.Length();
+            float vectorLength = vectorVector.Length();
             vectorVector.Normalise();
             vectorPoint.Normalise();
 
@@ -337,12 +326,11 @@ namespace Fenlenia
             // along the line from lineA.
             CPointBase projPosition = lineA + (vectorVector * (a * vectorPointLength));
 
-            // Clamps to an endpoint only when both coordinates pass it. A line that is horizontal
-            // or descending may not clamp.
-            if (projPosition.x < lineA.x && projPosition.y < lineA.y)
+            // Clamps to the endpoint that the projection passes.
+            if (a * vectorPointLength < 0)
                 return lineA;
 
-            if (projPosition.x > lineB.x && projPosition.y > lineB.y)
+            if (a * vectorPointLength > vectorLength)
                 return lineB;
 
             return projPosition;

@@ -6,7 +6,7 @@ namespace Fenlenia
     {
         private long m_frequency;       // ticks per second
         private float m_timeScale;      // part of second per tick
-        private float m_lastTime;       // time when timer was reset
+        private long m_lastTime;        // counter when the timer was last read
         private long m_framesPerSecond;    // FPS 
         private float m_elapsed;        // timer that resets every second to calc fps
         private long m_fpsCounter;         // counter to calc frames per second
@@ -21,7 +21,7 @@ namespace Fenlenia
         {
             m_frequency = 0;
             m_timeScale = 0;
-            m_lastTime = 0;
+            m_lastTime = GetCounter();
             m_framesPerSecond = 0;
             m_elapsed = 0;
             m_fpsCounter = 0;
@@ -53,10 +53,9 @@ namespace Fenlenia
             float deltaTime = 0;
             long now = GetCounter();    // get current tick count
 
-            // convert to elapsed time
-            float partsOfSeconds = now * m_timeScale;    // Apply Timer Scale 
-            deltaTime = partsOfSeconds - m_lastTime;   // Calculate Elapsed Time
-            m_lastTime = partsOfSeconds;                  // Update Timer
+            // convert the ticks since the last read to elapsed time
+            deltaTime = (now - m_lastTime) * m_timeScale;   // Calculate Elapsed Time
+            m_lastTime = now;                                // Update Timer
 
             // last second elapsed time for frames per second counter
             m_elapsed += deltaTime;

@@ -225,7 +225,11 @@ namespace Fenlenia
             {
                 m_life -= deltaTime;
             }
-
+            // Life stops at zero, as in ReduceLife, so the health bar never grows past it.
+            if (m_life < 0)
+            {
+                m_life = 0.0f;
+            }
 
             //update object collide timers
             foreach (ObjectHitInfo info in m_lastObjectsHitType.ToList())
@@ -641,9 +645,8 @@ namespace Fenlenia
         }
 
         /// <summary>
-        /// After Destroy the AABB fields and the center of mass are null. Draw guards the center
-        /// and AABB before drawing, but AddPointToAABB would fail on the null AABB, so do not draw
-        /// or add points afterwards.
+        /// After Destroy the AABB fields and the center of mass are null and the pens are disposed,
+        /// so do not draw or add points afterwards.
         /// </summary>
         public void Destroy()
         {
@@ -657,6 +660,11 @@ namespace Fenlenia
             m_pointIdList.Clear();
 
             m_centerOfMass = null;
+
+            yellowPen.Dispose();
+            redPen.Dispose();
+            redHealthPen.Dispose();
+            yellowHealthPen.Dispose();
 
             m_debugAABBMin = null;
             m_debugAABBMax = null;

@@ -170,8 +170,10 @@ namespace Fenlenia
         {
             CPointBase pointA = m_physicsSystemPtr.GetPoint(m_pointIdList[(int)partA].PointID).Position;
             CPointBase pointB = m_physicsSystemPtr.GetPoint(m_pointIdList[(int)partB].PointID).Position;
-            // A new Pen is created on every call.
-            g.DrawLine(new Pen(color, 3.0f), pointA.x, pointA.y, pointB.x, pointB.y);
+            using (Pen pen = new Pen(color, 3.0f))
+            {
+                g.DrawLine(pen, pointA.x, pointA.y, pointB.x, pointB.y);
+            }
         }
     }
 }

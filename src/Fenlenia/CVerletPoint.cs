@@ -93,7 +93,7 @@ namespace Fenlenia
             // Clean up used for winch
             if (LastPosition.IsZero())
             {
-                LastPosition = Position;
+                LastPosition = Position.Clone();
             }
             // V = P-P0			velocity
             _tmpVel = LastPosition - Position;

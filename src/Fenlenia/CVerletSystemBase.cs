@@ -262,7 +262,7 @@ namespace Fenlenia
 
 				        for(int i = 0; i < m_obstacleList.Count; ++i)
 				        {
-                            if(IsObjectInsideObstacle(obj, m_obstacleList[i], i))
+                            if(m_obstacleList[i].HasAttribute(Verlet.OBSTACLE_ATTRIBUTES.OBSTACLE_ALLOW_CREATE_INSIDE) && IsObjectInsideObstacle(obj, m_obstacleList[i], i))
 					        {
 						        insideBox = true;
 					        }
