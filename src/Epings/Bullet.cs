@@ -100,7 +100,7 @@ namespace Epings
             else if (isTrackingBullet)
             {
                 // A target bullet that has already expired ends this bullet too.
-                if (_trackingBullet != null && _trackingBullet.life < 0.0f)
+                if (_trackingBullet != null && _trackingBullet.life <= 0.0f)
                 {
                     // tracking a bullet reduce my life and return
                     life = 0.0f;

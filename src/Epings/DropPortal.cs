@@ -49,8 +49,9 @@ namespace Epings
         private bool m_shouldDropEping = true;
         private CVerletObstacle _physicsObstacle = null;
 
-        SolidBrush m_blackBrush = new SolidBrush(Color.Black);
-        Pen m_whitePen = new Pen(Color.White, 2f);
+        // Shared by every portal, snapshots included, so none of them holds its own.
+        static SolidBrush m_blackBrush = new SolidBrush(Color.Black);
+        static Pen m_whitePen = new Pen(Color.White, 2f);
 
         public int mTotalEpingCount = 0;
 
@@ -90,6 +91,7 @@ namespace Epings
             m_portalWidth0_45 = m_epingPortalWidth * 0.45f;
 
             m_firstUpdate = true;
+            m_hasBeenPlaced = false;
 
             m_elapsedTime[0] = 0f;
             m_elapsedTime[1] = 0f;
@@ -190,7 +192,8 @@ namespace Epings
         }
         public void SetSize(CPointBase size)
         {
-            SetPortal(m_dropPortalPosition, size, m_epingDropSpecFreq, false);
+            // SetPortal takes the centre, and the stored position is the top-left corner.
+            SetPortal(m_dropPortalPosition + m_dropPortalSize * 0.5f, size, m_epingDropSpecFreq, false);
         }
         public void SetPortal(CPointBase position, CPointBase size, float specialFrequency, bool final)
         {
@@ -211,14 +214,16 @@ namespace Epings
             m_dropPortalSize = new CPointBase(size.x, size.y);
 
             // The obstacle is created only once and afterwards just moved, so resizing here does
-            // not resize the physics box; CreatePhysicsObjects rebuilds it.
+            // not resize the physics box; CreatePhysicsObjects rebuilds it. Without a physics
+            // system there is no obstacle.
             if (_physicsObstacle == null && m_physicsSystem != null)
             {
                 _physicsObstacle = m_physicsSystem.AddObstacleBoxAllowInside(new CPointBase(m_dropPortalPosition.x + (m_dropPortalSize.x * 0.5f), m_dropPortalPosition.y + (m_dropPortalSize.y * 0.5f)), m_dropPortalSize);
             }
-            // This line throws when there is no physics system, because the obstacle is then never
-            // created.
-            _physicsObstacle.m_position = new CPointBase(position.x, position.y);
+            if (_physicsObstacle != null)
+            {
+                _physicsObstacle.m_position = new CPointBase(position.x, position.y);
+            }
 
             // Only a final placement saves a snapshot for Revert, so drags through SetPosition or
             // SetSize do not overwrite it.
@@ -351,8 +356,9 @@ namespace Epings
                 }
 
                 // A drop happens only when the tongue has arrived exactly at its destination,
-                // which the snapping above guarantees.
-                if (m_shouldDropEping && m_epingDropDestX == m_epingDropLocX)
+                // which the snapping above guarantees, and the drop rate has passed since the last
+                // drop.
+                if (m_shouldDropEping && m_epingDropDestX == m_epingDropLocX && m_elapsedTime[0] >= m_epingDropRate)
                 {
                     DropPortalFindNewDestination();
                 }
@@ -366,18 +372,19 @@ namespace Epings
         private void DropPortalFindNewDestination()
         {
             // The special X overrides the random destination on the first drop and then every
-            // m_epingDropSpecFreq seconds; a frequency of 0 limits it to the first drop.
+            // m_epingDropSpecFreq seconds; a frequency of 0 limits it to the first drop. The tongue
+            // moves there at once, so the creature drops at the special X.
             if (m_firstUpdate || (m_epingDropSpecFreq != 0 && m_elapsedTime[1] >= m_epingDropSpecFreq))
             {
                 if (m_epingDropSpecX != 0)
                 {
                     m_epingDropDestX = m_epingDropSpecX;
+                    m_epingDropLocX = m_epingDropDestX;
                 }
 
                 if (m_firstUpdate)
                 {
                     m_firstUpdate = false;
-                    m_epingDropLocX = m_epingDropDestX;
                 }
 
                 m_elapsedTime[1] = 0f;
@@ -394,15 +401,12 @@ namespace Epings
 
             m_epingDropPrevX = m_epingDropDestX;
 
-            // try not to drop pings in the same spot
+            // try not to drop pings in the same spot: the next one is 10 away, or half the drop
+            // width in a portal too narrow for that. A width of 1 or less skips the loop.
             Random rnd = new Random();
             float distance = m_epingDropPrevX - m_epingDropDestX;
-            // When m_epingDropWidth is 10 or less, no destination can be 10 away and this loop
-            // never ends.
-            while (Math.Abs(distance) < 10f)
+            while (Math.Abs(distance) < Math.Min(10f, (m_epingDropWidth - 1) * 0.5f))
             {
-                // Random.Next with a width of zero or less returns 0 or throws, which also keeps
-                // the loop spinning or stops it.
                 m_epingDropDestX = m_epingDropX + rnd.Next(m_epingDropWidth);
                 distance = m_epingDropPrevX - m_epingDropDestX;
             }
@@ -412,7 +416,7 @@ namespace Epings
         {
             // Speech Bubble Stuff
             Random rndExpression = new Random();
-            int expression = 0;
+            int expression = m_previousDropExpression;
             // Picks an expression from 0 to 4 that differs from the previous one so consecutive
             // drops never repeat a face.
             while (expression == m_previousDropExpression)

@@ -126,8 +126,6 @@ namespace Epings
                 portal.ResetPortalZeroOneAnimation();
             }
             ResetTipText();
-
-            _hasChanged = false;
         }
 
 
@@ -186,6 +184,8 @@ namespace Epings
             // clear physics
             m_physicsSystem.Clear();
             m_physicsSystem.Initialise();
+            // The cached layer shows the previous level's obstacles and grid, so it is rebuilt.
+            m_staticLevel = null;
 
             try
             {
@@ -732,6 +732,7 @@ namespace Epings
             Graphics tmpTextureGraphics = Graphics.FromImage(m_levelThumbnail);
 
             DrawLevel(tmpTextureGraphics);
+            tmpTextureGraphics.Dispose();
         }
 
         public void DrawLevelThumbnail(Graphics g, float x, float y)

@@ -86,6 +86,7 @@ namespace Epings
                         if (m_levelData.InitLevel(m_levelFilepath, true))
                         {
                             // Replaces the blank canvas with the bitmap the level data produced.
+                            m_levelThumb.Dispose();
                             m_levelThumb = m_levelData.m_levelThumbnail;
                         }
                         else
@@ -109,6 +110,7 @@ namespace Epings
                         // than raw canvas coordinates.
                         CFenleniaRenderUtil.DrawString(g, new CPointBase(MainForm.GetCorrectedPositionX(150), MainForm.GetCorrectedPositionY(250)), StringHelper.Get("LevelLayoutLevelCouldNotBeLoadedMessage"));
                         CFenleniaRenderUtil.RestoreFontState();
+                        g.Dispose();
                     }
                 }
 

@@ -211,9 +211,8 @@ namespace Epings
 
         private void AddLayout(LevelLayout data, LevelLayout.LevelAddedCallback addedCallback)
         {
-            // The check is greater-than, so a category accepts one layout beyond
-            // MAX_CAMPAIGN_COUNT before more are dropped silently.
-            if (m_layoutList[(int)data.GetCampaignType()].Count > MAX_CAMPAIGN_COUNT)
+            // A category holds at most MAX_CAMPAIGN_COUNT layouts; more are dropped silently.
+            if (m_layoutList[(int)data.GetCampaignType()].Count >= MAX_CAMPAIGN_COUNT)
                 return;
 
             // LevelLayout class handles loading level data

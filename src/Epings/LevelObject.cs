@@ -165,6 +165,12 @@ namespace Epings
                                         m_targetPoint = null;
                                     }
                                 }
+                                else
+                                {
+                                    // A target that reached a safe zone is let go.
+                                    m_target = null;
+                                    m_targetPoint = null;
+                                }
 
                                 // Drops the lock when no object outside the safe zones remains.
                                 if (closest != m_target && closest == null)

@@ -116,50 +116,59 @@ namespace Epings
             // Previous data is dropped only after a successful load.
             m_dataList.Clear();
         	
-            for(int i = 0; i < numberOfElements; i++ )
+            try
             {
-                string objName = rootList[0].ChildNodes[i].Name;
+                for(int i = 0; i < numberOfElements; i++ )
+                {
+                    string objName = rootList[0].ChildNodes[i].Name;
         	
-                // Check if this object has already been added;
-                int childIsMemberOfObjectId = -1;
-                // Elements sharing a tag name are merged into one object holding several data
-                // entries.
-                for(int j = 0; j < m_dataList.Count; j++)
-                {
-                    if( m_dataList[j].GetName() == objName )
+                    // Check if this object has already been added;
+                    int childIsMemberOfObjectId = -1;
+                    // Elements sharing a tag name are merged into one object holding several data
+                    // entries.
+                    for(int j = 0; j < m_dataList.Count; j++)
                     {
-                        childIsMemberOfObjectId = j;
-                        break;
+                        if( m_dataList[j].GetName() == objName )
+                        {
+                            childIsMemberOfObjectId = j;
+                            break;
+                        }
                     }
-                }
 
-                if( childIsMemberOfObjectId != -1 )
-                {
-                    // Add to pre-existing object data.	
-                    XMLFileData objFData = new XMLFileData();
-                    // Each element needs "string", "dataType" and "data" attributes; a missing one
-                    // throws.
-                    objFData.SetString(rootList[0].ChildNodes[i].Attributes.GetNamedItem("string").Value);
-                    objFData.SetDataType(rootList[0].ChildNodes[i].Attributes.GetNamedItem("dataType").Value);
-                    objFData.SetData(rootList[0].ChildNodes[i].Attributes.GetNamedItem("data").Value);
-                    m_dataList[childIsMemberOfObjectId].AddData(objFData);
-                }
-                else
-                {
-                    // Nodes without attributes, such as text or comments, are skipped when they
-                    // would start a new object.
-                    if( rootList[0].ChildNodes[i].Attributes != null )
+                    if( childIsMemberOfObjectId != -1 )
                     {
-                        // Add a new object.
-                        XMLFileDataObject fileData = new XMLFileDataObject(objName);
+                        // Add to pre-existing object data.	
                         XMLFileData objFData = new XMLFileData();
+                        // Each element needs "string", "dataType" and "data" attributes; a missing one
+                        // fails the whole load below.
                         objFData.SetString(rootList[0].ChildNodes[i].Attributes.GetNamedItem("string").Value);
                         objFData.SetDataType(rootList[0].ChildNodes[i].Attributes.GetNamedItem("dataType").Value);
                         objFData.SetData(rootList[0].ChildNodes[i].Attributes.GetNamedItem("data").Value);
-                        fileData.AddData(objFData);
-                        m_dataList.Add(fileData);
-                    }	
+                        m_dataList[childIsMemberOfObjectId].AddData(objFData);
+                    }
+                    else
+                    {
+                        // Nodes without attributes, such as text or comments, are skipped when they
+                        // would start a new object.
+                        if( rootList[0].ChildNodes[i].Attributes != null )
+                        {
+                            // Add a new object.
+                            XMLFileDataObject fileData = new XMLFileDataObject(objName);
+                            XMLFileData objFData = new XMLFileData();
+                            objFData.SetString(rootList[0].ChildNodes[i].Attributes.GetNamedItem("string").Value);
+                            objFData.SetDataType(rootList[0].ChildNodes[i].Attributes.GetNamedItem("dataType").Value);
+                            objFData.SetData(rootList[0].ChildNodes[i].Attributes.GetNamedItem("data").Value);
+                            fileData.AddData(objFData);
+                            m_dataList.Add(fileData);
+                        }	
+                    }
                 }
+            }
+            catch (NullReferenceException)
+            {
+                // A child element lacks one of its three attributes, so the file is not read.
+                m_dataList.Clear();
+                return false;
             }
             return true;
         }
