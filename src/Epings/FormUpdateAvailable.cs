@@ -86,12 +86,16 @@ namespace Epings
                 }
 
                 // Keeps the text after the last "?", so "page?p=42" gives "p=42". Without a "?",
-                // LastIndexOf returns -1 and the whole URL is passed on. A null URL throws.
-                String listingOrPost = Patcher.VersionUpdate.upgradeMoreDetailsUrl.Substring(Patcher.VersionUpdate.upgradeMoreDetailsUrl.LastIndexOf("?") + 1);
-                String details = Patcher.RequestDetailsFromWebsite(listingOrPost);
-                if (!String.IsNullOrEmpty(details))
+                // LastIndexOf returns -1 and the whole URL is passed on. Without a URL there are no
+                // details to show.
+                if (!String.IsNullOrEmpty(Patcher.VersionUpdate.upgradeMoreDetailsUrl))
                 {
-                    this.webBrowserDescription.DocumentText = details;
+                    String listingOrPost = Patcher.VersionUpdate.upgradeMoreDetailsUrl.Substring(Patcher.VersionUpdate.upgradeMoreDetailsUrl.LastIndexOf("?") + 1);
+                    String details = Patcher.RequestDetailsFromWebsite(listingOrPost);
+                    if (!String.IsNullOrEmpty(details))
+                    {
+                        this.webBrowserDescription.DocumentText = details;
+                    }
                 }
 
                 if (String.IsNullOrEmpty(Patcher.VersionUpdate.upgradeDownloadUrl))

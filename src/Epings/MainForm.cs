@@ -77,6 +77,8 @@ namespace Epings
         bool m_formMoving;
 
         LinearGradientBrush linearGradientBrush;
+        // Marks the chosen options on the options screen; made once, not on every paint.
+        HatchBrush optionHighlightBrush = new HatchBrush(HatchStyle.DarkDownwardDiagonal, Color.Red);
 
         private void OnClosedEvent(Object sender, FormClosedEventArgs e)
         {
@@ -478,10 +480,11 @@ namespace Epings
             }
             else
             {
-                // The brush is rebuilt only when the background colour changes. It runs from
+                // The brush is rebuilt only when the background colour changes; the brush's colours
+                // are plain ARGB values, so the colours are compared as ARGB. It runs from
                 // -height to +height, so the visible area shows the lower half. The top is a
                 // halfway blend and the bottom is black.
-                if (linearGradientBrush == null || linearGradientBrush.LinearColors[0] != PlayerInteraction.Instance.BackgroundColor)
+                if (linearGradientBrush == null || linearGradientBrush.LinearColors[0].ToArgb() != PlayerInteraction.Instance.BackgroundColor.ToArgb())
                 {
                     linearGradientBrush = new LinearGradientBrush(new Point(0, -ClientSize.Height), new Point(0, ClientSize.Height), PlayerInteraction.Instance.BackgroundColor, Color.Black);
                 }
@@ -556,7 +559,7 @@ namespace Epings
                 // moving up 10. At scale 1, HighSpeed gives a rectangle at (365, 178), 55×20. A
                 // smoothing mode outside these three leaves both points at zero.
                 Fenlenia.CPointBase scale = endPos - startPos + extraSize;
-                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkDownwardDiagonal, Color.Red));
+                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, optionHighlightBrush);
 
                 yPos = GetCorrectedPositionY(212);
                 if (PlayerInteraction.Instance.BackgroundColor == Color.White || PlayerInteraction.Instance.BackgroundColor == Color.DimGray)
@@ -583,7 +586,7 @@ namespace Epings
                     endPos.y = yPos;
                 }
                 else
-                if (PlayerInteraction.Instance.BackgroundColor == Color.LightPink)
+                if (PlayerInteraction.Instance.BackgroundColor == Color.FromArgb(143, 108, 115) || PlayerInteraction.Instance.BackgroundColor == Color.LightPink)
                 {
                     startPos.x = GetCorrectedPositionX(567);
                     startPos.y = yPos;
@@ -592,7 +595,7 @@ namespace Epings
                 }
 
                 scale = endPos - startPos + extraSize;
-                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkDownwardDiagonal, Color.Red));
+                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, optionHighlightBrush);
 
                 yPos = GetCorrectedPositionY(338);
                 if (PlayerInteraction.Instance.SoundEnabled)
@@ -611,7 +614,7 @@ namespace Epings
                 }
 
                 scale = endPos - startPos + extraSize;
-                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkDownwardDiagonal, Color.Red));
+                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, optionHighlightBrush);
 
                 yPos = GetCorrectedPositionY(362);
                 if (PlayerInteraction.Instance.MusicEnabled)
@@ -630,7 +633,7 @@ namespace Epings
                 }
 
                 scale = endPos - startPos + extraSize;
-                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkDownwardDiagonal, Color.Red));
+                Fenlenia.CFenleniaRenderUtil.FillRectangle(e.Graphics, startPos - extraSize * 0.5f, scale, optionHighlightBrush);
             }
             
             // Menus are drawn over the option highlights, so the hatch sits behind the option
@@ -1276,8 +1279,8 @@ namespace Epings
         }        
 
         /// <summary>
-        /// Scores are reloaded from storage each time the menu opens. The format zero-pads to a
-        /// rank of 2 digits, cash of 5 and saved count of 4; for example, rank 3 with 1200 cash
+        /// Scores are reloaded from storage each time the menu opens. Ranks start at 1. The format
+        /// zero-pads to a rank of 2 digits, cash of 5 and saved count of 4; for example, rank 3 with 1200 cash
         /// shows "03 ... - 01200".
         /// </summary>
         void ScoresMenuInit()
@@ -1294,7 +1297,7 @@ namespace Epings
             int scoreCount=0;
             foreach (PlayerHighScore scoreItem in PlayerHighScoresList.Instance.HighScoreList)
             {
-                menu.AddButton(new GUI.Button(String.Format("{0:D2} \"{1}\" - {2:D5}\t{3}\t{4:D4}", scoreCount, scoreItem.Name, scoreItem.TotalCash, scoreItem.GetTotalTime(), scoreItem.TotalEpingsSaved), new Fenlenia.CPointBase(GetCorrectedPositionX(130), GetCorrectedPositionY(200 + scoreCount * 20f)), 0f, 16, (GUI.Button.ButtonPressCallback)null));
+                menu.AddButton(new GUI.Button(String.Format("{0:D2} \"{1}\" - {2:D5}\t{3}\t{4:D4}", scoreCount + 1, scoreItem.Name, scoreItem.TotalCash, scoreItem.GetTotalTime(), scoreItem.TotalEpingsSaved), new Fenlenia.CPointBase(GetCorrectedPositionX(130), GetCorrectedPositionY(200 + scoreCount * 20f)), 0f, 16, (GUI.Button.ButtonPressCallback)null));
                 scoreCount++;
             }
         }

@@ -141,8 +141,9 @@ namespace Epings
 
         public void ResumeAllSounds()
         {
-            // Resuming is skipped while sound is disabled, so effects stay paused.
-            if (EnableSound)
+            // Resuming is skipped while sound is disabled, so effects stay paused, and without an
+            // effects engine.
+            if (EnableSound && m_engine != null)
             {
                 m_engine.SetAllSoundsPaused(false);
             }
@@ -175,6 +176,11 @@ namespace Epings
         
         public void StopAll()
         {
+            // Without the sound library there is neither a list nor an engine to stop.
+            if (!_SoundLibraryAvailable)
+            {
+                return;
+            }
             // Clearing the list drops every cached sound, so the next play call for a path creates
             // a new entry.
             m_soundList.Clear();
@@ -226,7 +232,8 @@ namespace Epings
             // Music loops and starts paused when music is disabled, so enabling it later resumes
             // the same track.
             m_music = new Sound(m_musicEngine.Play2D(musicFilepath, true, !mMusicEnabled), musicFilepath);
-            if(m_music == null)
+            // Play2D gives no sound when the file is missing or cannot be decoded.
+            if(m_music.m_sound == null)
             {
                return false;
             }

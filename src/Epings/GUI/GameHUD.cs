@@ -244,11 +244,13 @@ namespace Epings.GUI
 							m_image = new System.Drawing.Bitmap(64, 64);
 
 							using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(m_image))
+							using (System.Drawing.Pen redPen = new System.Drawing.Pen(System.Drawing.Color.Red, 3.0f))
+							using (System.Drawing.Pen blackPen = new System.Drawing.Pen(System.Drawing.Color.Black, 3.0f))
 							{
 								g.Clear(System.Drawing.Color.Transparent);
-								g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Red, 3.0f), 2, 2, 61, 61);
-								g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Red, 3.0f), 61, 2, 2, 61);
-								g.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Black, 3.0f), 30, 30, 3, 3);
+								g.DrawLine(redPen, 2, 2, 61, 61);
+								g.DrawLine(redPen, 61, 2, 2, 61);
+								g.DrawRectangle(blackPen, 30, 30, 3, 3);
 							}
 
 							m_buttonType = type;
@@ -617,9 +619,9 @@ namespace Epings.GUI
 
 			public BUTTON_STATE GetButtonState(CPointBase mousePos, bool mousePressed, int cash)
 			{
-				// Buttons the player cannot afford keep their last state and do not track the
-				// cursor, so no drop preview or drop can start while cash is short.
-				if (m_buttonPosition == null || m_buttonSize == null || m_isSelectable == false)
+				// Buttons the player cannot afford, or that the level does not offer, keep their last
+				// state and do not track the cursor, so no drop preview or drop can start.
+				if (m_buttonPosition == null || m_buttonSize == null || m_isSelectable == false || _available == false)
 				{
 					return this.m_state;
 				}

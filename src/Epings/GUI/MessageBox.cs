@@ -59,8 +59,8 @@ namespace Epings.GUI {
         }
 
         /// <summary>
-        /// Init has already built a font at the default height, so this constructor builds a second
-        /// one at the requested height. Only that second font is released by Dispose.
+        /// Init has already built a font at the default height, so this constructor releases it and
+        /// builds one at the requested height.
         /// </summary>
         public MessageBox(CPointBase position, CPointBase size, string text, int fontHeight) {
             this.Init();
@@ -71,6 +71,7 @@ namespace Epings.GUI {
             this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
             this.m_text = text;
             this.m_fontHeight = fontHeight;
+            this.m_font.Dispose();
             this.m_font = new Font(this.m_fontName, (float) this.m_fontHeight);
         }
 
@@ -109,8 +110,12 @@ namespace Epings.GUI {
         /// already run.
         /// </summary>
         private void Init() {
-            this.m_borderPen = new Pen(new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorNormal), (float) this.m_borderSize);
-            this.m_borderShadowPen = new Pen(new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorShadow, Color.Transparent), (float) this.m_borderSize);
+            // A pen keeps its own copy of the brush, so the brushes are released at once.
+            using (HatchBrush borderBrush = new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorNormal))
+            using (HatchBrush borderShadowBrush = new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorShadow, Color.Transparent)) {
+                this.m_borderPen = new Pen(borderBrush, (float) this.m_borderSize);
+                this.m_borderShadowPen = new Pen(borderShadowBrush, (float) this.m_borderSize);
+            }
             this.m_position = null;
             this.m_size = null;
             this.m_shadowPos = null;
@@ -120,7 +125,9 @@ namespace Epings.GUI {
         }
 
         public void Dispose() {
+            this.m_borderPen.Dispose();
             this.m_borderPen = null;
+            this.m_borderShadowPen.Dispose();
             this.m_borderShadowPen = null;
             this.m_position = null;
             this.m_size = null;

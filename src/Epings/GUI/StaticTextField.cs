@@ -117,8 +117,13 @@ namespace Epings.GUI
         //----------------------------------------------------------
         private void Init()
         {
-            m_borderPen = new Pen(new HatchBrush(HatchStyle.NarrowHorizontal, m_colorNormal), m_borderSize);
-            m_borderShadowPen = new Pen(new HatchBrush(HatchStyle.NarrowHorizontal, m_colorShadow), m_borderSize);
+            // A pen keeps its own copy of the brush, so the brushes are released at once.
+            using (HatchBrush borderBrush = new HatchBrush(HatchStyle.NarrowHorizontal, m_colorNormal))
+            using (HatchBrush borderShadowBrush = new HatchBrush(HatchStyle.NarrowHorizontal, m_colorShadow))
+            {
+                m_borderPen = new Pen(borderBrush, m_borderSize);
+                m_borderShadowPen = new Pen(borderShadowBrush, m_borderSize);
+            }
         }
 
         //----------------------------------------------------------
@@ -126,7 +131,9 @@ namespace Epings.GUI
         {
             m_textFieldName = string.Empty;
             
+            m_borderPen.Dispose();
             m_borderPen = null;
+            m_borderShadowPen.Dispose();
             m_borderShadowPen = null;
 
             m_position = null;
