@@ -376,9 +376,10 @@ namespace Epings
                                    "TIMED" +
                                    "\"></" + prefix + ">\r\n";
 
-                        // The tip text goes into the attribute exactly as stored.
+                        // The tip text is escaped for the XML attribute; loading gives it back as
+                        // stored.
                         saveStr += "  <" + prefix + " string=\"text\" dataType=\"STRING\" data=\"" +
-                                   tipTEntry.Text +
+                                   System.Security.SecurityElement.Escape(tipTEntry.Text) +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"offsetTime\" dataType=\"FLOAT\" data=\"" +

@@ -254,7 +254,8 @@ namespace Epings
                 }
 
                 // The path is recorded and the list cleared before parsing. An exception part way
-                // through leaves a partial list, the new path and the previous HasChanged value.
+                // through leaves a partial list and the previous HasChanged value, and clears the
+                // path, so a later save asks where to go instead of overwriting the file.
                 _filepath = filepath;
 
                 m_levelLayoutList.Clear();
@@ -290,6 +291,7 @@ namespace Epings
             }
             catch (Exception)
             {
+                _filepath = string.Empty;
                 MessageBox.Show(Core.StringHelper.Get("LevelEditorLevelEdLevelLayoutErrorLoadingLevelLayoutFileMessage") + filepath);
             }
         }
@@ -315,21 +317,22 @@ namespace Epings
 
                 // should be no. episodes, rather than no. levels, but that requires a lookahead for each episode to see which level starts,
                 // and the layout becomes a lot harder to read
-                data += "  <LevelLayout string=\"CampaignName\" dataType=\"STRING\" data=\"" + m_campaignName + "\"></LevelLayout>\r\n";
-                data += "  <LevelLayout string=\"CampaignDesc\" dataType=\"STRING\" data=\"" + m_campaignDescription + "\"></LevelLayout>\r\n";
+                data += "  <LevelLayout string=\"CampaignName\" dataType=\"STRING\" data=\"" + System.Security.SecurityElement.Escape(m_campaignName) + "\"></LevelLayout>\r\n";
+                data += "  <LevelLayout string=\"CampaignDesc\" dataType=\"STRING\" data=\"" + System.Security.SecurityElement.Escape(m_campaignDescription) + "\"></LevelLayout>\r\n";
                 // NumLevels comes from Count, and the loader reads exactly that many LevelN
                 // entries, so numbering must stay contiguous from 0.
                 data += "  <LevelLayout string=\"NumLevels\" dataType=\"INTEGER\" data=\"" + m_levelLayoutList.Count + "\"></LevelLayout>\r\n";
                 data += "  <LevelLayout string=\"CampaignType\" dataType=\"INTEGER\" data=\"" + (int)_campaignType + "\"></LevelLayout>\r\n";
                 data += "\r\n";
 
+                // Texts and paths are escaped for the XML attributes.
                 int i = 0;
                 foreach(LevelEdLevelLayoutData levelEdLevelLayoutData in m_levelLayoutList)
                 {
                     string levelName = "Level" + i.ToString();
-                    data += "  <" + levelName + " string=\"Filename\" dataType=\"STRING\" data=\"" + levelEdLevelLayoutData.Filepath + "\"></" + levelName + ">\r\n";
-                    data += "  <" + levelName + " string=\"Title\" dataType=\"STRING\" data=\"" + levelEdLevelLayoutData.Title + "\"></" + levelName + ">\r\n";
-                    data += "  <" + levelName + " string=\"Description\" dataType=\"STRING\" data=\"" + levelEdLevelLayoutData.Description + "\"></" + levelName + ">\r\n";
+                    data += "  <" + levelName + " string=\"Filename\" dataType=\"STRING\" data=\"" + System.Security.SecurityElement.Escape(levelEdLevelLayoutData.Filepath) + "\"></" + levelName + ">\r\n";
+                    data += "  <" + levelName + " string=\"Title\" dataType=\"STRING\" data=\"" + System.Security.SecurityElement.Escape(levelEdLevelLayoutData.Title) + "\"></" + levelName + ">\r\n";
+                    data += "  <" + levelName + " string=\"Description\" dataType=\"STRING\" data=\"" + System.Security.SecurityElement.Escape(levelEdLevelLayoutData.Description) + "\"></" + levelName + ">\r\n";
                     data += "  <" + levelName + " string=\"TimeLimit\" dataType=\"FLOAT\" data=\"" + levelEdLevelLayoutData.TimeLimit + "\"></" + levelName + ">\r\n";
                     data += "  <" + levelName + " string=\"InitialCash\" dataType=\"INTEGER\" data=\"" + levelEdLevelLayoutData.Cash + "\"></" + levelName + ">\r\n";
                     data += "  <" + levelName + " string=\"EpingsToSave\" dataType=\"INTEGER\" data=\"" + levelEdLevelLayoutData.NumToSave + "\"></" + levelName + ">\r\n";

@@ -410,7 +410,7 @@ namespace Epings.LevelEditor
             // 
             this.numericUpDownDurationMilliseconds.Location = new System.Drawing.Point(91, 3);
             this.numericUpDownDurationMilliseconds.Maximum = new decimal(new int[] {
-            5,
+            999,
             0,
             0,
             0});
@@ -545,7 +545,7 @@ namespace Epings.LevelEditor
             // 
             this.numericUpDownMilliseconds.Location = new System.Drawing.Point(91, 3);
             this.numericUpDownMilliseconds.Maximum = new decimal(new int[] {
-            5,
+            999,
             0,
             0,
             0});

@@ -93,14 +93,14 @@ namespace Epings.LevelEditor
         }
 
         /// <summary>
-        /// Formats as mm:ss plus the first digit of the millisecond count, e.g. 61500 ms gives
-        /// "01:01.5"; a whole second gives "01:01.0".
+        /// Formats as mm:ss plus tenths of a second, e.g. 61500 ms gives "01:01.5" and 61050 ms
+        /// "01:01.0"; a whole second gives "01:01.0".
         /// </summary>
         private string GenerateEventTimeValue(TimeSpan ts)
         {
             if (ts.Milliseconds > 0)
             {
-                return string.Format("{0:00}:{1:00}.{2}", ts.Minutes, ts.Seconds, ts.Milliseconds.ToString().Substring(0, 1));
+                return string.Format("{0:00}:{1:00}.{2}", ts.Minutes, ts.Seconds, ts.Milliseconds / 100);
             }
             else
             {
@@ -168,6 +168,7 @@ namespace Epings.LevelEditor
             {
                 font = new Font("Arial", 16);
                 height = graphics.MeasureString(text, font, 420).Height + 10;
+                font.Dispose();
             }
 
             return height;
@@ -260,7 +261,7 @@ namespace Epings.LevelEditor
                 if (offsetTime < previousTimeTotal.TotalMilliseconds)
                 {
                     // Error: New location fails to start after previous TipText's ended
-                    numericUpDownMilliseconds.Value = previousTimeTotal.Milliseconds / 1000;
+                    numericUpDownMilliseconds.Value = previousTimeTotal.Milliseconds;
                     numericUpDownSeconds.Value = previousTimeTotal.Seconds;
                     numericUpDownMinutes.Value = previousTimeTotal.Minutes;
                     return;
@@ -447,6 +448,7 @@ namespace Epings.LevelEditor
                         throw new InvalidOperationException("SaveLevelFunction has not been configured.");
                     }
                 }
+                saveFileDialog.Dispose();
             }
         }
 
@@ -544,11 +546,11 @@ namespace Epings.LevelEditor
                 TimeSpan ts = CalculateOffsetTime(entry);
                 TimeSpan ts2 = new TimeSpan(0, 0, 0, 0, (int)(entry.ShownTime * 1000));
 
-                numericUpDownMilliseconds.Value = ts.Milliseconds / 1000;
+                numericUpDownMilliseconds.Value = ts.Milliseconds;
                 numericUpDownSeconds.Value = ts.Seconds;
                 numericUpDownMinutes.Value = ts.Minutes;
 
-                numericUpDownDurationMilliseconds.Value = ts2.Milliseconds / 1000;
+                numericUpDownDurationMilliseconds.Value = ts2.Milliseconds;
                 numericUpDownDurationSeconds.Value = ts2.Seconds;
                 numericUpDownDurationMinutes.Value = ts2.Minutes;
 

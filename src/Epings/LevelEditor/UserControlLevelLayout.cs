@@ -128,7 +128,10 @@ namespace Epings.LevelEditor
                     this.LevelData.ClearLevel();
                     this.LevelData.InitLevel(levelLayoutLevelData.Filepath, false);
                     LevelEdLevelLayout.LevelEdLevelLayoutData data2 = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
-                    new FormEditLevelDetails { PhysicsSystem = this.PhysicsSystem, LevelData = this.LevelData, LevelInformation = data2, SaveLevelFunction = new FormEditLevelDetails.SaveLevel(this.SaveLevel) }.ShowDialog();
+                    using (FormEditLevelDetails details = new FormEditLevelDetails { PhysicsSystem = this.PhysicsSystem, LevelData = this.LevelData, LevelInformation = data2, SaveLevelFunction = new FormEditLevelDetails.SaveLevel(this.SaveLevel) })
+                    {
+                        details.ShowDialog();
+                    }
                 }
             }
         }
@@ -402,7 +405,7 @@ namespace Epings.LevelEditor
 
         /// <summary>
         /// _selectedLevelLayoutData is set before the load is tried, so it points at the chosen
-        /// entry even when loading fails.
+        /// entry even when loading fails. A layout without levels has nothing to load.
         /// </summary>
         private void LoadLevel()
         {
@@ -410,6 +413,10 @@ namespace Epings.LevelEditor
             {
                 LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutLevelData = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
                 this._selectedLevelLayoutData = levelLayoutLevelData;
+                if (levelLayoutLevelData == null)
+                {
+                    return;
+                }
                 if (this.LevelData.LoadLevel(levelLayoutLevelData.Filepath, true))
                 {
                     this.LevelData.ClearLevel();
@@ -566,7 +573,8 @@ namespace Epings.LevelEditor
         {
             if ((this.treeViewLevelLayout.SelectedNode != null) && (this.treeViewLevelLayout.SelectedNode.Level == 0))
             {
-                this._levelLayout.CampaignName = e.Label;
+                // An edit ended without a change gives no label; the node keeps its text.
+                this._levelLayout.CampaignName = e.Label ?? e.Node.Text;
                 this.toolStripButtonNewLevel.Enabled = true;
                 if (this.LevelChangedFunction != null)
                 {
