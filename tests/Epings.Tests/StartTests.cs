@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using Epings.Core;
 using Epings.GUI;
@@ -69,6 +70,16 @@ namespace Epings.Tests
         }
 
         [Fact]
+        public void SoundOptionsWorkWithoutTheSoundLibrary()
+        {
+            // The state SoundManager is left in when its constructor cannot create the engines.
+            SoundManager sound = (SoundManager)FormatterServices.GetUninitializedObject(typeof(SoundManager));
+            sound.EnableSound = true;
+            sound.StopAll();
+            Assert.True(sound.EnableSound);
+        }
+
+        [Fact]
         public void ClickingALinkOpensItsAddressWithTheBrowser()
         {
             string log = Path.Combine(GameData.Install(), "xdg-open.log");
@@ -109,7 +120,8 @@ namespace Epings.Tests
         public void GameTimerMeasuresElapsedTime()
         {
             CFenleniaTimer timer = new CFenleniaTimer();
-            timer.GetDeltaTime();
+            // The first read measures from the timer's start, not from the machine's.
+            Assert.InRange(timer.GetDeltaTime(), 0f, 0.5f);
             Thread.Sleep(100);
             float delta = timer.GetDeltaTime();
             Assert.InRange(delta, 0.09f, 1.0f);

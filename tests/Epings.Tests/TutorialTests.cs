@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading.Tasks;
 using Epings.Core;
 using Epings.GUI;
 using Fenlenia;
@@ -73,6 +74,134 @@ namespace Epings.Tests
             Assert.True(Play("./lvls/tutorial01.elf", null, 30) >= 3);
             Assert.Equal(0, Play("./lvls/tutorial02.elf", null, 30));
             Assert.True(Play("./lvls/tutorial02.elf", new CPointBase(200, 300), 30) >= 3);
+        }
+
+        static Bitmap Render(LevelData level)
+        {
+            Bitmap canvas = new Bitmap(800, 600);
+            using (Graphics g = Graphics.FromImage(canvas))
+            {
+                level.DrawLevel(g);
+            }
+            return canvas;
+        }
+
+        [Fact]
+        public void TheNextLevelLoadedIsDrawnWithoutTheLastOne()
+        {
+            CVerletSystemBase physics = new CVerletSystemBase(null);
+            LevelData level = new LevelData(physics);
+            Assert.True(level.InitLevel("./lvls/tutorial01.elf", true));
+            Render(level).Dispose();
+            Assert.True(level.InitLevel("./lvls/tutorial02.elf", true));
+
+            LevelData fresh = new LevelData(new CVerletSystemBase(null));
+            Assert.True(fresh.InitLevel("./lvls/tutorial02.elf", true));
+            using (Bitmap drawn = Render(level))
+            using (Bitmap expected = Render(fresh))
+            {
+                for (int x = 0; x < 800; x += 4)
+                {
+                    for (int y = 0; y < 600; y += 4)
+                    {
+                        Assert.Equal(expected.GetPixel(x, y), drawn.GetPixel(x, y));
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void PortalsAreMovedResizedAndRevertedInPlace()
+        {
+            CVerletSystemBase physics = new CVerletSystemBase(null);
+            physics.Initialise();
+            DropPortal portal = new DropPortal(physics);
+            portal.SetPortal(new CPointBase(200, 100), new CPointBase(60, 100), 0, true);
+            portal.SetSize(new CPointBase(60, 100));
+            Assert.Equal(170f, portal.m_dropPortalPosition.x);
+            Assert.Equal(50f, portal.m_dropPortalPosition.y);
+
+            // A cleared portal has nothing to go back to.
+            portal.Clear();
+            portal.Revert();
+            Assert.False(portal.Valid());
+
+            // Built without a physics system, as CreatePhysicsObjects and Update allow.
+            DropPortal unattached = new DropPortal(null);
+            unattached.SetPortal(new CPointBase(200, 100), new CPointBase(60, 100), 0, true);
+            Assert.True(unattached.Valid());
+        }
+
+        [Fact]
+        public void PortalsDropAtTheirRateSpecialSpotAndNarrowWidth()
+        {
+            CVerletSystemBase physics = new CVerletSystemBase(null);
+            physics.Initialise();
+            DropPortal portal = new DropPortal(physics);
+            portal.CreateStandardPortal(new CPointBase(100, 40));
+            portal.m_epingDropRate = 10;
+            portal.ResetPortalZeroOneAnimation();
+            for (int frame = 0; frame < 150; frame++)
+            {
+                portal.Update(1.0f / 30);
+            }
+            Assert.Equal(1, portal.mTotalEpingCount);
+
+            // A periodic special drop while the tongue rests elsewhere: the Eping drops at the
+            // special X.
+            portal.SetPortalSpecial(130);
+            portal.m_epingDropSpecFreq = 1;
+            portal.m_elapsedTime[1] = 1;
+            portal.m_elapsedTime[0] = 10;
+            portal.m_epingDropLocX = portal.m_epingDropDestX = 110;
+            portal.Update(0.001f);
+            List<CVerletObject> dropped = physics.GetObjectList();
+            Assert.Equal(130f, dropped[dropped.Count - 1].GetPointList()[0].Position.x);
+
+            // A portal too narrow for drops 10 apart still finds its next spot.
+            DropPortal narrow = new DropPortal(physics);
+            narrow.SetPortal(new CPointBase(500, 100), new CPointBase(30, 100), 0, true);
+            narrow.ResetPortalZeroOneAnimation();
+            Assert.True(Task.Run(() => narrow.Update(1.0f / 30)).Wait(5000));
+        }
+
+        [Fact]
+        public void ALockedGravityFieldLetsGoOfASavedEping()
+        {
+            CVerletSystemBase physics = new CVerletSystemBase(null);
+            physics.Initialise();
+            physics.CreateStickmanSteveObject(200, 300, 5, 10, 100);
+            physics.CreateStickmanSteveObject(600, 300, 5, 10, 100);
+            List<CVerletObject> epings = physics.GetObjectList();
+            LevelObject field = new LevelObject(LevelObject.OBJECT_TYPE.GRAVITY_TURRET_OBJECT, new CPointBase(200, 280));
+            field.SetStrength(30);
+            field.SetRange(60);
+            field.SetLockon(true);
+
+            field.Update(1.0f / 30, epings);
+            Assert.Same(epings[0], field.m_target);
+            epings[0].InSafeZone();
+            field.Update(1.0f / 30, epings);
+            Assert.NotSame(epings[0], field.m_target);
+        }
+
+        [Fact]
+        public void TheHudOffersOnlyTheLevelsDevices()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.MenuManager().ChangeMenu(MENU_LIST.ML_LEVEL_TYPE);
+                Click(form, 50, 210);   // Tutorial
+                Click(form, 50, 210);   // the first level: slow spinners, delete and restart
+                GameHUD hud = form.MenuManager().GetCurrentMenu().MenuGameHUD;
+                hud.OpenSidebars();
+                hud.Update(1.0f);
+
+                hud.UpdateButtonState(new CPointBase(30, 270), true);   // fast spinner
+                Assert.False(hud.IsItemSelected());
+                hud.UpdateButtonState(new CPointBase(20, 210), true);   // slow spinner
+                Assert.True(hud.IsItemSelected());
+            }
         }
 
         [Fact]

@@ -13,12 +13,12 @@ namespace Epings.Tests
     [Collection("Game")]
     public class UpdateCheckTests
     {
-        static UpdateService.UpdateService Serve(string version, bool levelsAvailable)
+        static UpdateService.UpdateService Serve(string version, bool levelsAvailable, bool withDetails = true)
         {
             string folder = Path.Combine(Path.GetTempPath(), "epings-update-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "version.json"),
-                "{\"upgradeVersion\":\"" + version + "\",\"upgradeText\":\"New Epings\",\"upgradeMoreDetailsUrl\":\"http://localhost:8088/details.html?p=7\",\"upgradeDownloadUrl\":\"http://localhost:8088/epings.zip\"}");
+                "{\"upgradeVersion\":\"" + version + "\",\"upgradeText\":\"New Epings\"," + (withDetails ? "\"upgradeMoreDetailsUrl\":\"http://localhost:8088/details.html?p=7\"," : "") + "\"upgradeDownloadUrl\":\"http://localhost:8088/epings.zip\"}");
             File.WriteAllText(Path.Combine(folder, "levelsets.json"),
                 "{\"updateAvailable\":" + (levelsAvailable ? "true" : "false") + ",\"updateText\":\"\",\"levelsets\":[{\"name\":\"Set\",\"levels\":[{\"name\":\"One\"}]}]}");
             File.WriteAllText(Path.Combine(folder, "details.html"), "<p>What is new</p>");
@@ -45,6 +45,21 @@ namespace Epings.Tests
                 Assert.Equal("http://localhost:8088/epings.zip", Patcher.VersionUpdate.upgradeDownloadUrl);
                 Assert.Equal("<p>What is new</p>", Patcher.RequestDetailsFromWebsite("p=7"));
                 Assert.Equal("NewApplicationUpdate", RunUpdateCheck().ToString());
+            }
+        }
+
+        [Fact]
+        public void AnUpdateWithoutADetailsPageStillShowsItsDialog()
+        {
+            using (Serve("99.0.0.0", false, false))
+            using (FormUpdateAvailable dialog = new FormUpdateAvailable())
+            {
+                Assert.True(Patcher.CheckNewUpdate());
+                typeof(FormUpdateAvailable).GetMethod("FormUpdateAvailable_Load", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(dialog, new object[] { null, EventArgs.Empty });
+                System.Windows.Forms.Label title = (System.Windows.Forms.Label)typeof(FormUpdateAvailable)
+                    .GetField("labelTitle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                Assert.Equal("New Epings", title.Text);
             }
         }
 
