@@ -219,17 +219,14 @@ namespace Fenlenia
             if (m_inSafeZone == true)
             {
                 //in a safe zone! so reduce health twice as fast
-                m_life -= 2.0f * deltaTime;
+                ReduceLife(2.0f * deltaTime);
             }
             else
             {
-                m_life -= deltaTime;
+                // ReduceLife stops at zero, so the health bar never grows past it.
+                ReduceLife(deltaTime);
             }
-            // Life stops at zero, as in ReduceLife, so the health bar never grows past it.
-            if (m_life < 0)
-            {
-                m_life = 0.0f;
-            }
+
 
             //update object collide timers
             foreach (ObjectHitInfo info in m_lastObjectsHitType.ToList())
