@@ -12,17 +12,14 @@ namespace Fenlenia
         /// </summary>
         public static float PointPointDistanceSq(CPointBase a, CPointBase b) {
             CPointBase diff = b - a;
-            float result = (float)diff.LengthSq();
-            return result;
+            return diff.LengthSq();
         }
 
         [Obsolete("Use PointPointDistanceSq instead, this is really slow")]
         public static float PointPointDistance(CPointBase a, CPointBase b)
         {
-            float result = 0.0f;
             CPointBase diff = b - a;
-            result = (float)diff.Length();
-            return result;
+            return diff.Length();
         }
 
         [Obsolete("Use PointPointDistanceSq instead, this is really slow")]
@@ -52,9 +49,8 @@ namespace Fenlenia
         [Obsolete("Use PointCircleCollideFast instead, this is really slow")]
         public static POINT_CLASSIFICATION PointCircleCollide(CPointBase a, CPointBase b, float radius)
         {
-            float result = 0.0f;
             CPointBase diff = b - a;
-            result = (float)diff.Length();
+            float result = diff.Length();
             
             if (result < radius)
                 return POINT_CLASSIFICATION.INSIDE;
@@ -66,9 +62,8 @@ namespace Fenlenia
 
         public static POINT_CLASSIFICATION PointCircleCollideFast(CPointBase a, CPointBase b, float radius)
         {
-            float result = 0.0f;
             CPointBase diff = b - a;
-            result = (float)diff.LengthSq();
+            float result = diff.LengthSq();
             // Squares the radius so it can be compared with the squared length. For example, a
             // radius of 3 becomes 9, so a point at (2,2), with a squared length of 8, is INSIDE.
             radius *= radius;
@@ -86,11 +81,10 @@ namespace Fenlenia
         [Obsolete("Use CircleCircleCollideFast instead, this is really slow")]
         public static POINT_CLASSIFICATION CircleCircleCollide(CPointBase a, float aRadius, CPointBase b, float bRadius)
         {
-            float result = 0.0f;
             CPointBase diff = b - a;
-            result = (float)diff.Length();
+            float result = diff.Length();
 
-            float radSum = (float)(aRadius + bRadius);
+            float radSum = aRadius + bRadius;
 
             if (result < radSum)
                 return POINT_CLASSIFICATION.INSIDE;
@@ -102,13 +96,12 @@ namespace Fenlenia
 
         public static POINT_CLASSIFICATION CircleCircleCollideFast(CPointBase a, float aRadius, CPointBase b, float bRadius)
         {
-            float result = 0.0f;
             CPointBase diff = b - a;
-            result = (float)diff.LengthSq();
+            float result = diff.LengthSq();
 
             // Squares the sum of the radii, not each radius. For radii 2 and 3 the threshold is
             // 25, so centres 4 apart (squared length 16) are INSIDE.
-            float radSum = (float)((aRadius + bRadius) * (aRadius + bRadius));
+            float radSum = (aRadius + bRadius) * (aRadius + bRadius);
 
             if (result < radSum)
                 return POINT_CLASSIFICATION.INSIDE;
@@ -198,10 +191,10 @@ namespace Fenlenia
             CPointBase boxMin = box - size * 0.5f;
             CPointBase boxMax = box + size * 0.5f;
 
-            float distL = (float)Math.Abs(p.x - boxMin.x);
-            float distR = (float)Math.Abs(boxMax.x - p.x);
-            float distT = (float)Math.Abs(p.y - boxMin.y);
-            float distB = (float)Math.Abs(boxMax.y - p.y);
+            float distL = Math.Abs(p.x - boxMin.x);
+            float distR = Math.Abs(boxMax.x - p.x);
+            float distT = Math.Abs(p.y - boxMin.y);
+            float distB = Math.Abs(boxMax.y - p.y);
             
             CPointBase normal = new CPointBase(0, 0);
 
@@ -255,10 +248,10 @@ namespace Fenlenia
             CPointBase boxMin = box - size * 0.5f;
             CPointBase boxMax = box + size * 0.5f;
 
-            float distL = (float)Math.Abs(p.x - boxMin.x);
-            float distR = (float)Math.Abs(boxMax.x - p.x);
-            float distT = (float)Math.Abs(p.y - boxMin.y);
-            float distB = (float)Math.Abs(boxMax.y - p.y);
+            float distL = Math.Abs(p.x - boxMin.x);
+            float distR = Math.Abs(boxMax.x - p.x);
+            float distT = Math.Abs(p.y - boxMin.y);
+            float distB = Math.Abs(boxMax.y - p.y);
 
             // Starts as a copy of p, so any axis the tests below leave untouched keeps p's
             // coordinate.

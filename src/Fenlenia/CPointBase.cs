@@ -216,8 +216,7 @@ namespace Fenlenia
         [Obsolete("GetDistance() is slow")]
         public static float GetDistance(CPointBase a, CPointBase b)
         {
-            float num = GetDistanceSq(a, b);
-            return (float)Math.Sqrt((double)num);
+            return (float)Math.Sqrt(GetDistanceSq(a, b));
         }
 
         /// <summary>

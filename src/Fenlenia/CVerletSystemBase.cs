@@ -721,7 +721,7 @@ namespace Fenlenia
 
             CVerletPoint nextPoint = new CVerletPoint(p, m_pointList.Count);
             m_pointList.Add(nextPoint);
-            return ((int)(m_pointList.Count - 1));
+            return m_pointList.Count - 1;
         }
 
         public int AddPoint(CVerletPoint point)
@@ -738,7 +738,7 @@ namespace Fenlenia
 
             point.PointID = m_pointList.Count;
             m_pointList.Add(point);
-            return ((int)(m_pointList.Count - 1));
+            return m_pointList.Count - 1;
         }
 
         public int AddConstraint(int pointID1, int pointID2, float distance)
@@ -756,7 +756,7 @@ namespace Fenlenia
 
             CVerletConstraint nextConstraint = new CVerletConstraint(pointID1, pointID2, distance);
             m_constraintList.Add(nextConstraint);
-            return ((int)(m_constraintList.Count - 1));
+            return m_constraintList.Count - 1;
         }
 
         public int AddConstraintInvMinDistance(int pointID1, int pointID2, float distance)
