@@ -30,9 +30,9 @@ namespace Fenlenia
             }
         }
 
-        //store constraint and point indices
-        protected List<CVerletConstraint> m_constraintIdList;
-        protected List<CVerletPoint> m_pointIdList;
+        //store constraints and points
+        protected List<CVerletConstraint> m_constraintList;
+        protected List<CVerletPoint> m_pointList;
 
         //movement info
         protected CVerletSystemBase m_physicsSystemPtr;
@@ -59,8 +59,8 @@ namespace Fenlenia
         protected Pen redPen = new Pen(Color.Red);
 
         //health
-        protected Pen redHealthPen = new Pen(Color.White, 3.0f);
-        protected Pen yellowHealthPen = new Pen(Color.Red, 2.0f);
+        protected Pen whiteHealthPen = new Pen(Color.White, 3.0f);
+        protected Pen redHealthPen = new Pen(Color.Red, 2.0f);
         protected CPointBase centerPosPlus4X = new CPointBase(4, 0);
         protected CPointBase centerPosPlus4Y = new CPointBase(0, 4);
 
@@ -143,8 +143,8 @@ namespace Fenlenia
             m_name = name;
             m_hitActionFunction = hitActionFunction;
 
-            m_constraintIdList = new List<CVerletConstraint>();
-            m_pointIdList = new List<CVerletPoint>();
+            m_constraintList = new List<CVerletConstraint>();
+            m_pointList = new List<CVerletPoint>();
             m_lastObjectsHitType = new List<ObjectHitInfo>();
             m_showDebug = true;
 
@@ -162,9 +162,9 @@ namespace Fenlenia
             resetAABBMinMax = true;
 
             //recalulate bounding box
-            for (int i = 0; i < m_pointIdList.Count; ++i)
+            for (int i = 0; i < m_pointList.Count; ++i)
             {
-                AddPointToAABB(m_pointIdList[i].Position);
+                AddPointToAABB(m_pointList[i].Position);
             }
 
             CalculateCenterOfMass();
@@ -182,8 +182,8 @@ namespace Fenlenia
                 // life, both centered on x. For example, start life 40 gives a bar from x-20 to
                 // x+20, and life 10 gives a red bar from x-5 to x+5, drawn 8 pixels above the top
                 // of the circle.
-                g.DrawLine(redHealthPen, x - m_startLifeHalf, y - 8, x + m_startLifeHalf, y - 8);
-                g.DrawLine(yellowHealthPen, x - (m_life * 0.5f), y - 8, x + (m_life * 0.5f), y - 8);
+                g.DrawLine(whiteHealthPen, x - m_startLifeHalf, y - 8, x + m_startLifeHalf, y - 8);
+                g.DrawLine(redHealthPen, x - (m_life * 0.5f), y - 8, x + (m_life * 0.5f), y - 8);
             }
 
             //debug
@@ -257,9 +257,9 @@ namespace Fenlenia
         public virtual void ApplyAcceleration(CPointBase acceleration)
         {
             //apply to all our points
-            for (int i = 0; i < m_pointIdList.Count; ++i)
+            for (int i = 0; i < m_pointList.Count; ++i)
             {
-                m_pointIdList[i].AddAcceleration(acceleration);
+                m_pointList[i].AddAcceleration(acceleration);
             }
         }
 
@@ -387,14 +387,14 @@ namespace Fenlenia
         public void ExplodeObject()
         {
             //If an object is inactive, it needs to be remove from this and per-constraint's list
-            for (int i = 0; i < m_constraintIdList.Count; ++i )
+            for (int i = 0; i < m_constraintList.Count; ++i )
             {
-                CVerletConstraint con = m_constraintIdList[i];
+                CVerletConstraint con = m_constraintList[i];
                 if (con.Invisible == true)
                 {
                     // Decrement after RemoveAt so the element that shifts into slot i is not
                     // skipped.
-                    m_constraintIdList.RemoveAt(i);
+                    m_constraintList.RemoveAt(i);
                     m_physicsSystemPtr.RemoveConstraintFromList(con); //remove its constraint
                     i--;
                 }
@@ -403,15 +403,15 @@ namespace Fenlenia
             // We shuld recreate all points that are not linked anymore to any constraint
             List<CVerletPoint> pointList = new List<CVerletPoint>();
             // New points are gathered in a separate list and appended afterwards, because adding
-            // to m_pointIdList during foreach would throw.
-            foreach (CVerletPoint point in m_pointIdList)
+            // to m_pointList during foreach would throw.
+            foreach (CVerletPoint point in m_pointList)
             {
                 pointList.AddRange(SplitPointLinkedConstraints(point.PointID));
             }             
 
             if (pointList != null && pointList.Count > 0)
             {
-                m_pointIdList.AddRange(pointList);
+                m_pointList.AddRange(pointList);
             }
         }
 
@@ -434,8 +434,8 @@ namespace Fenlenia
         {
             float minDistSqr = 9999999.0f;
 
-            CVerletPoint startPoint = null;
-            foreach (CVerletPoint current in m_pointIdList)
+            CVerletPoint closestPoint = null;
+            foreach (CVerletPoint current in m_pointList)
             {
                 _posDelta.x = current.Position.x - point.x;
                 _posDelta.y = current.Position.y - point.y;
@@ -444,29 +444,29 @@ namespace Fenlenia
                 //keep track of the closest point
                 if (distSqr < minDistSqr && distSqr < range)
                 {
-                    startPoint = current;
-                    minDistSqr = _posDelta.LengthSq();
+                    closestPoint = current;
+                    minDistSqr = distSqr;
                 }
             }
-            return startPoint;
+            return closestPoint;
         }
 
         //accessors
         public List<CVerletConstraint> GetConstraintList()
         {
-            return m_constraintIdList;
+            return m_constraintList;
         }
         public List<CVerletPoint> GetPointList()
         {
-            return m_pointIdList;
+            return m_pointList;
         }
         public void SetConstraintList(List<CVerletConstraint> list)
         {
-            m_constraintIdList = new List<CVerletConstraint>(list);
+            m_constraintList = new List<CVerletConstraint>(list);
         }
         public void SetPointList(List<CVerletPoint> list)
         {
-            m_pointIdList = new List<CVerletPoint>(list);
+            m_pointList = new List<CVerletPoint>(list);
         }
         public CVerletPoint GetPoint(int pointId)
         {
@@ -483,7 +483,7 @@ namespace Fenlenia
         public List<CVerletConstraint> GetConstraintListForPoint(int pointID)
         {
             List<CVerletConstraint> foundList = new List<CVerletConstraint>();
-            foreach (CVerletConstraint constraint in m_constraintIdList)
+            foreach (CVerletConstraint constraint in m_constraintList)
             {
                 if (constraint.Invisible == false) // Don't count constraints that are down off screen
                 {
@@ -512,30 +512,30 @@ namespace Fenlenia
             CVerletPoint newPoint = GetPoint(pointID);
             if (newPoint != null) // If owned by physics system...
             {
-                m_pointIdList.Add(newPoint); //Add new point to this list of points
+                m_pointList.Add(newPoint); //Add new point to this list of points
             }
             else
             {
                 return -1; // was never in php sys to begin with, no point or constraints
             }
 
-            return (m_pointIdList.Count - 1);
+            return (m_pointList.Count - 1);
         }
         public int AddConstraint(int pointID1, int pointID2, float distance)
         {
-            int constraintId = m_physicsSystemPtr.AddConstraint(m_pointIdList[pointID1].PointID, m_pointIdList[pointID2].PointID, distance);
+            int constraintId = m_physicsSystemPtr.AddConstraint(m_pointList[pointID1].PointID, m_pointList[pointID2].PointID, distance);
             return (AddConstraintToList(constraintId));
         }
 
         public int AddConstraintInvMinDistance(int pointID1, int pointID2, float distance)
         {
-            int constraintId = m_physicsSystemPtr.AddConstraintInvMinDistance(m_pointIdList[pointID1].PointID, m_pointIdList[pointID2].PointID, distance);
+            int constraintId = m_physicsSystemPtr.AddConstraintInvMinDistance(m_pointList[pointID1].PointID, m_pointList[pointID2].PointID, distance);
             return (AddConstraintToList(constraintId));
         }
 
         public int AddConstraintInvMaxDistance(int pointID1, int pointID2, float distance)
         {
-            int constraintId = m_physicsSystemPtr.AddConstraintInvMaxDistance(m_pointIdList[pointID1].PointID, m_pointIdList[pointID2].PointID, distance);
+            int constraintId = m_physicsSystemPtr.AddConstraintInvMaxDistance(m_pointList[pointID1].PointID, m_pointList[pointID2].PointID, distance);
             return (AddConstraintToList(constraintId));
         }
 
@@ -592,7 +592,7 @@ namespace Fenlenia
             CVerletConstraint newConstraint = GetConstraint(constraintId);
             if (newConstraint != null)
             {
-                m_constraintIdList.Add(newConstraint); //Add new constraint to this list of constraints
+                m_constraintList.Add(newConstraint); //Add new constraint to this list of constraints
             }
             else
             {
@@ -650,18 +650,18 @@ namespace Fenlenia
             //remove all points and constraints that this object owns
             if (m_physicsSystemPtr != null)
             {
-                m_physicsSystemPtr.RemovePointsAndConstraintsFromList(m_pointIdList, m_constraintIdList);
+                m_physicsSystemPtr.RemovePointsAndConstraintsFromList(m_pointList, m_constraintList);
             }
 
-            m_constraintIdList.Clear();
-            m_pointIdList.Clear();
+            m_constraintList.Clear();
+            m_pointList.Clear();
 
             m_centerOfMass = null;
 
             yellowPen.Dispose();
             redPen.Dispose();
+            whiteHealthPen.Dispose();
             redHealthPen.Dispose();
-            yellowHealthPen.Dispose();
 
             m_debugAABBMin = null;
             m_debugAABBMax = null;

@@ -11,7 +11,7 @@ namespace Fenlenia
     {
         /// <summary>
         /// Values match the order in which CreateRagdoll adds points, so each member is the index
-        /// of that part in m_pointIdList; reordering either side breaks drawing.
+        /// of that part in m_pointList; reordering either side breaks drawing.
         /// </summary>
         enum RAGDOLL_PART_ID
         {
@@ -56,31 +56,31 @@ namespace Fenlenia
             int neckId = this.AddPoint(new CPointBase(x, y + h + elbowDistFromBody));
             // Rest length is taken from the spawn positions, so the pose given here is the pose
             // the figure tends back to.
-            AddConstraint(headId, neckId, CPointBase.GetDistance(m_pointIdList[headId].Position, m_pointIdList[neckId].Position));
+            AddConstraint(headId, neckId, CPointBase.GetDistance(m_pointList[headId].Position, m_pointList[neckId].Position));
 
             // Spine 2;
             int backId = this.AddPoint(new CPointBase(x, y + h + (h * 1.25f)));
-            AddConstraint(neckId, backId, CPointBase.GetDistance(m_pointIdList[neckId].Position, m_pointIdList[backId].Position));
+            AddConstraint(neckId, backId, CPointBase.GetDistance(m_pointList[neckId].Position, m_pointList[backId].Position));
 
             // Spine 3;
             int buttId = this.AddPoint(new CPointBase(x, y + h + (h * 2.0f)));
-            AddConstraint(backId, buttId, CPointBase.GetDistance(m_pointIdList[backId].Position, m_pointIdList[buttId].Position));
+            AddConstraint(backId, buttId, CPointBase.GetDistance(m_pointList[backId].Position, m_pointList[buttId].Position));
 
             // Arms
             // Left;
             int leftElbowId = AddPoint(new CPointBase(x - w, y + h + elbowDistFromBody));
-            AddConstraint(neckId, leftElbowId, CPointBase.GetDistance(m_pointIdList[neckId].Position, m_pointIdList[leftElbowId].Position));
+            AddConstraint(neckId, leftElbowId, CPointBase.GetDistance(m_pointList[neckId].Position, m_pointList[leftElbowId].Position));
 
             // Hands start in line with elbows, twice w from the spine; with w = 4 the arm spans 8
             // each side.
             int leftHandId = AddPoint(new CPointBase(x - w * 2.0f, y + h + elbowDistFromBody));
-            AddConstraint(leftElbowId, leftHandId, CPointBase.GetDistance(m_pointIdList[leftElbowId].Position, m_pointIdList[leftHandId].Position));
+            AddConstraint(leftElbowId, leftHandId, CPointBase.GetDistance(m_pointList[leftElbowId].Position, m_pointList[leftHandId].Position));
 
             // Right;
             int rightElbowId = AddPoint(new CPointBase(x + w, y + h + elbowDistFromBody));
-            AddConstraint(neckId, rightElbowId, CPointBase.GetDistance(m_pointIdList[neckId].Position, m_pointIdList[rightElbowId].Position));
+            AddConstraint(neckId, rightElbowId, CPointBase.GetDistance(m_pointList[neckId].Position, m_pointList[rightElbowId].Position));
             int rightHandId = AddPoint(new CPointBase(x + w * 2.0f, y + h + elbowDistFromBody));
-            AddConstraint(rightElbowId, rightHandId, CPointBase.GetDistance(m_pointIdList[rightElbowId].Position, m_pointIdList[rightHandId].Position));
+            AddConstraint(rightElbowId, rightHandId, CPointBase.GetDistance(m_pointList[rightElbowId].Position, m_pointList[rightHandId].Position));
 
             // Link arms to buddy a bit (for stability);
             AddConstraintInvMinDistance(leftElbowId, headId, headWidth);
@@ -102,17 +102,17 @@ namespace Fenlenia
 
             // Legs
             int leftKneeId = AddPoint(new CPointBase(x - bodyWidth, y + h + kneeDistFromBody));
-            AddConstraint(buttId, leftKneeId, CPointBase.GetDistance(m_pointIdList[buttId].Position, m_pointIdList[leftKneeId].Position));
+            AddConstraint(buttId, leftKneeId, CPointBase.GetDistance(m_pointList[buttId].Position, m_pointList[leftKneeId].Position));
 
             // Feet are placed wider than knees, so the legs start splayed outward.
             int leftFootId = AddPoint(new CPointBase(x - w, y + h + footDistFromBody));
-            AddConstraint(leftKneeId, leftFootId, CPointBase.GetDistance(m_pointIdList[leftKneeId].Position, m_pointIdList[leftFootId].Position));
+            AddConstraint(leftKneeId, leftFootId, CPointBase.GetDistance(m_pointList[leftKneeId].Position, m_pointList[leftFootId].Position));
 
             int rightKneeId = AddPoint(new CPointBase(x + bodyWidth, y + h + kneeDistFromBody));
-            AddConstraint(buttId, rightKneeId, CPointBase.GetDistance(m_pointIdList[buttId].Position, m_pointIdList[rightKneeId].Position));
+            AddConstraint(buttId, rightKneeId, CPointBase.GetDistance(m_pointList[buttId].Position, m_pointList[rightKneeId].Position));
 
             int rightFootId = AddPoint(new CPointBase(x + w, y + h + footDistFromBody));
-            AddConstraint(rightKneeId, rightFootId, CPointBase.GetDistance(m_pointIdList[rightKneeId].Position, m_pointIdList[rightFootId].Position));
+            AddConstraint(rightKneeId, rightFootId, CPointBase.GetDistance(m_pointList[rightKneeId].Position, m_pointList[rightFootId].Position));
 
             // Link legs to buddy a bit (for stability);
             AddConstraintInvMinDistance(leftFootId, rightFootId, bodyWidth);
@@ -136,10 +136,10 @@ namespace Fenlenia
             {
                 // Only the first slot is checked; the neck at index 1 is assumed present whenever
                 // the head is.
-                if (m_pointIdList[0] != null)
+                if (m_pointList[0] != null)
                 {
-                    CPointBase head = m_physicsSystemPtr.GetPoint(m_pointIdList[0].PointID).Position;
-                    CPointBase neck = m_physicsSystemPtr.GetPoint(m_pointIdList[1].PointID).Position;
+                    CPointBase head = m_physicsSystemPtr.GetPoint(m_pointList[0].PointID).Position;
+                    CPointBase neck = m_physicsSystemPtr.GetPoint(m_pointList[1].PointID).Position;
                     CPointBase dir = neck - head;
                     float headSpace = 0.3f;
                     // Moves the dot 30% of the way toward the neck, so it sits inside the head
@@ -168,8 +168,8 @@ namespace Fenlenia
         /// </summary>
         private void DrawSection(Graphics g, RAGDOLL_PART_ID partA, RAGDOLL_PART_ID partB, Color color)
         {
-            CPointBase pointA = m_physicsSystemPtr.GetPoint(m_pointIdList[(int)partA].PointID).Position;
-            CPointBase pointB = m_physicsSystemPtr.GetPoint(m_pointIdList[(int)partB].PointID).Position;
+            CPointBase pointA = m_physicsSystemPtr.GetPoint(m_pointList[(int)partA].PointID).Position;
+            CPointBase pointB = m_physicsSystemPtr.GetPoint(m_pointList[(int)partB].PointID).Position;
             using (Pen pen = new Pen(color, 3.0f))
             {
                 g.DrawLine(pen, pointA.x, pointA.y, pointB.x, pointB.y);

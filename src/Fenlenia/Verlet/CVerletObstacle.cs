@@ -260,10 +260,10 @@ namespace Fenlenia.Verlet
                     {
                         if (HasAttribute(OBSTACLE_ATTRIBUTES.OBSTACLE_STICK))
                         {
-                            int num = 12;
+                            int spokeCount = 12;
                             // Twelve spokes, one every 360 / 12 = 30 degrees, turned together by
                             // m_rotationSpikey so the sticky circle's spikes appear to spin.
-                            for (int i = 0; i < 360; i += 360 / num)
+                            for (int i = 0; i < 360; i += 360 / spokeCount)
                             {
                                 // 0.01745 is roughly pi / 180, turning degrees into radians; sin
                                 // feeds x and cos feeds y, so angle 0 points along +y.
