@@ -134,10 +134,10 @@ namespace Fenlenia
         }
 
         /// <summary>
-        /// Despite the name, box is the min corner here and the box extends by size from it. A box
-        /// at (0,0) of size (4,2) covers up to (4,2).
+        /// Here box is the min corner and the box extends by size from it. A box at (0,0) of size
+        /// (4,2) covers up to (4,2).
         /// </summary>
-        public static POINT_CLASSIFICATION PointBoxCenteredCollide(CPointBase p, CPointBase box, CPointBase size)
+        public static POINT_CLASSIFICATION PointBoxCornerCollide(CPointBase p, CPointBase box, CPointBase size)
         {
             // The min and max give us the box coordinates in 2d space.
             CPointBase boxMin = box;

@@ -631,7 +631,7 @@ namespace Epings.GUI
 				m_lastMousePos = GameGrid.GetGridPointAtPositionStatic(mousePos);
 
 				// Cursor is in the button
-				if (CFenleniaCollisionUtil.PointBoxCenteredCollide(mousePos, m_buttonPosition, m_buttonSize) == POINT_CLASSIFICATION.INSIDE)
+				if (CFenleniaCollisionUtil.PointBoxCornerCollide(mousePos, m_buttonPosition, m_buttonSize) == POINT_CLASSIFICATION.INSIDE)
 				{
 					if (mousePressed)
 					{
