@@ -100,9 +100,7 @@ namespace Epings
 
         public void ClearPortal()
         {
-            {
-                m_dropPortalSize = null;
-            }
+            m_dropPortalSize = null;
         }
 
         /// <summary>
@@ -285,9 +283,9 @@ namespace Epings
                 // When the previous and destination X are equal this is zero, the divisions give
                 // infinity or NaN, and the clamp below turns infinity into 1 while NaN fails both
                 // tests and leaves 0.
-                float distance0_1 = (float)Math.Abs((float)(m_epingDropDestX - m_epingDropPrevX));
-                float distanceDest = (float)Math.Abs((float)(m_epingDropDestX - m_epingDropLocX));
-                float distancePrev = (float)Math.Abs((float)(m_epingDropLocX - m_epingDropPrevX));
+                float distance0_1 = Math.Abs(m_epingDropDestX - m_epingDropPrevX);
+                float distanceDest = Math.Abs(m_epingDropDestX - m_epingDropLocX);
+                float distancePrev = Math.Abs(m_epingDropLocX - m_epingDropPrevX);
 
                 // destination points from prev =  dP = [ (dest - loc) / distance (0-1) * 2 ] - 1
                 // prev points from destination = pD = [ (loc - prev) / distance (0-1) * 2 ] - 1

@@ -33,20 +33,20 @@ namespace Epings
             public enum HudDeviceTypes
             {
                 All = (Delete | Restart | RotatorLeft | RotatorLeftFast | RotatorRight | RotatorRightFast | GravityField | GravityFieldStrong | AntiMissileTurret | AntiMissileTurretStrong),
-                Delete = (int)(1 << 1),
-                None = (int)(1 << 0),
+                Delete = (1 << 1),
+                None = (1 << 0),
 
-                Restart = (int)(1 << 2),
-                RotatorLeft = (int)(1 << 3),
-                RotatorLeftFast = (int)(1 << 4),
-                RotatorRight = (int)(1 << 5),
-                RotatorRightFast = (int)(1 << 6),
+                Restart = (1 << 2),
+                RotatorLeft = (1 << 3),
+                RotatorLeftFast = (1 << 4),
+                RotatorRight = (1 << 5),
+                RotatorRightFast = (1 << 6),
 
-                GravityField = (int)(1 << 7),
-                GravityFieldStrong = (int)(1 << 8),
+                GravityField = (1 << 7),
+                GravityFieldStrong = (1 << 8),
 
-                AntiMissileTurret = (int)(1 << 9),
-                AntiMissileTurretStrong = (int)(1 << 10)
+                AntiMissileTurret = (1 << 9),
+                AntiMissileTurretStrong = (1 << 10)
             }
 
             HudDeviceTypes _hudDeviceTypes = HudDeviceTypes.None;

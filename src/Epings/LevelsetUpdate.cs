@@ -20,14 +20,14 @@ namespace Epings
             string message = string.Empty;
             if (updateAvailable && levelsets.Count > 0)
             {
-                message = string.Format("<p>The following official levelsets are available:</p>");
+                message = "<p>The following official levelsets are available:</p>";
                 foreach (Levelset levelset in levelsets)
                 {
                 }
             }
             else
             {
-                message = string.Format("");
+                message = string.Empty;
             }
             return message;
         }

@@ -5,7 +5,7 @@ namespace Epings
     /// <summary>
     /// Marked Serializable so scores can be stored with the .NET binary serializer.
     /// </summary>
-    [global::System.Serializable]
+    [Serializable]
     public class PlayerHighScore
     {
         public string Name { get; set; }
@@ -39,16 +39,13 @@ namespace Epings
 
         public string GetTotalTime()
         {
-            string tmpTime = string.Empty;
             // Fractions of a second are truncated. For example, 125.7 becomes 125, which gives 2
             // minutes and 5 seconds, shown as "2:05".
-            int tmp_secs = (int)((int)TotalTime - ((int)TotalTime / 60) * 60);
-            int tmp_mins = (int)TotalTime / 60;
+            int seconds = (int)TotalTime - ((int)TotalTime / 60) * 60;
+            int minutes = (int)TotalTime / 60;
             // Seconds are zero-padded to two digits, but minutes are not, so 600 seconds shows as
             // "10:00".
-            tmpTime = string.Empty + tmp_mins + ":" + string.Empty + ((tmp_secs < 10) ? "0" + tmp_secs : string.Empty + tmp_secs);
-
-            return tmpTime;
+            return minutes + ":" + ((seconds < 10) ? "0" + seconds : seconds.ToString());
         }
     }
 }
