@@ -463,11 +463,11 @@ namespace Epings
         /// </summary>
         public DropPortal FindPortalAtMouseLocation(CPointBase mousePos)
         {
-            foreach (DropPortal levelObj in m_dropPortalList)
+            foreach (DropPortal portal in m_dropPortalList)
             {
-                if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, levelObj.m_dropPortalPosition + levelObj.m_dropPortalSize * 0.5f, levelObj.m_dropPortalSize) == POINT_CLASSIFICATION.INSIDE)
+                if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, portal.m_dropPortalPosition + portal.m_dropPortalSize * 0.5f, portal.m_dropPortalSize) == POINT_CLASSIFICATION.INSIDE)
                 {
-                    return levelObj;
+                    return portal;
                 }
             }
 
@@ -555,9 +555,7 @@ namespace Epings
         /// </summary>
         public CVerletObstacle FindObstacleAtMouseLocation(CPointBase mousePos)
         {
-            CPointBase tmpPos;
-            List<CVerletObstacle> tmpList = m_physicsSystem.GetObstacleList();
-            foreach (CVerletObstacle obstacle in tmpList)
+            foreach (CVerletObstacle obstacle in m_physicsSystem.GetObstacleList())
             {
                 if (obstacle.HasAttribute(OBSTACLE_ATTRIBUTES.OBSTACLE_HIDDEN) || obstacle.HasAttribute(OBSTACLE_ATTRIBUTES.OBSTACLE_ALLOW_CREATE_INSIDE))
                 {
@@ -566,15 +564,14 @@ namespace Epings
                 switch (obstacle.m_obstacleType)
                 {
                     case OBSTACLE_TYPE.OBSTACLE_CIRCLE:
-                        tmpPos = obstacle.m_position;
-                        if (CFenleniaCollisionUtil.PointCircleCollideFast(mousePos, tmpPos, obstacle.m_radius) == POINT_CLASSIFICATION.INSIDE)
+                        if (CFenleniaCollisionUtil.PointCircleCollideFast(mousePos, obstacle.m_position, obstacle.m_radius) == POINT_CLASSIFICATION.INSIDE)
                         {
                             return obstacle;
                         }
                         break;
 
                     case OBSTACLE_TYPE.OBSTACLE_BOX:
-                        if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, new CPointBase(obstacle.m_position.x, obstacle.m_position.y), new CPointBase(obstacle.m_size.x, obstacle.m_size.y)) == POINT_CLASSIFICATION.INSIDE)
+                        if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, obstacle.m_position, obstacle.m_size) == POINT_CLASSIFICATION.INSIDE)
                         {
                             return obstacle;
                         }
@@ -591,9 +588,7 @@ namespace Epings
         /// </summary>
         public CVerletObstacle FindUserPlacedObstacleAtMouseLocation(CPointBase mousePos)
         {
-            CPointBase tmpPos;
-            List<CVerletObstacle> tmpList = m_physicsSystem.GetObstacleList();
-            foreach (CVerletObstacle obstacle in tmpList)
+            foreach (CVerletObstacle obstacle in m_physicsSystem.GetObstacleList())
             {
                 if (obstacle.HasAttribute(OBSTACLE_ATTRIBUTES.OBSTACLE_HIDDEN))
                 {
@@ -615,15 +610,14 @@ namespace Epings
                 switch (obstacle.m_obstacleType)
                 {
                     case OBSTACLE_TYPE.OBSTACLE_CIRCLE:
-                        tmpPos = obstacle.m_position;
-                        if (CFenleniaCollisionUtil.PointCircleCollideFast(mousePos, tmpPos, obstacle.m_radius) == POINT_CLASSIFICATION.INSIDE)
+                        if (CFenleniaCollisionUtil.PointCircleCollideFast(mousePos, obstacle.m_position, obstacle.m_radius) == POINT_CLASSIFICATION.INSIDE)
                         {
                             return obstacle;
                         }
                         break;
 
                     case OBSTACLE_TYPE.OBSTACLE_BOX:
-                        if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, new CPointBase(obstacle.m_position.x, obstacle.m_position.y), new CPointBase(obstacle.m_size.x, obstacle.m_size.y)) == POINT_CLASSIFICATION.INSIDE)
+                        if (CFenleniaCollisionUtil.PointBoxCollide(mousePos, obstacle.m_position, obstacle.m_size) == POINT_CLASSIFICATION.INSIDE)
                         {
                             return obstacle;
                         }
@@ -673,13 +667,13 @@ namespace Epings
         /// </summary>
         public int GetDropPortalNumberEpingsDropped()
         {
-            int tmpCash = 0;
+            int epingsDropped = 0;
             foreach (DropPortal portal in m_dropPortalList)
             {
-                tmpCash += portal.mTotalEpingCount;
+                epingsDropped += portal.mTotalEpingCount;
             }
 
-            return tmpCash;
+            return epingsDropped;
         }
 
         /// <summary>

@@ -65,10 +65,10 @@ namespace Epings
             {
                 foreach (LevelLayout layout in m_layoutList[i])
                 {
-                    LevelLayout.LevelInformation obj = layout.GetLevelInfoFromTitleAndFilepath(title, levelFilepath);
+                    LevelLayout.LevelInformation levelInfo = layout.GetLevelInfoFromTitleAndFilepath(title, levelFilepath);
 
-                    if (obj != null)
-                        return obj;
+                    if (levelInfo != null)
+                        return levelInfo;
                 }
             }
 

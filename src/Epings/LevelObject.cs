@@ -141,7 +141,7 @@ namespace Epings
                         {
                             // With lockon, it keeps the current target until that target has no
                             // centre of mass or no point within twice the range.
-                            if (m_target == null || (m_target != null && m_target.GetDebugCenterOfMass() == null))
+                            if (m_target == null || m_target.GetDebugCenterOfMass() == null)
                             {
                                 m_target = closest;
 
@@ -406,7 +406,7 @@ namespace Epings
         {
             // A large sentinel, so objects farther away than its square root are never picked.
             float closest = 99999999.0f;
-            CVerletObject closestPoint = null;
+            CVerletObject closestObject = null;
 
             foreach (CVerletObject obj in list)
             {
@@ -420,12 +420,12 @@ namespace Epings
                 // Objects in a safe zone are skipped even when they are closest.
                 if (d < closest && !obj.IsInSafeZone)
                 {
-                    closestPoint = obj;
+                    closestObject = obj;
                     closest = d;
                 }
             }
 
-            return closestPoint;
+            return closestObject;
         }
 
         protected Bullet FindClosestBullet()
