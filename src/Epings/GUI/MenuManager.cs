@@ -14,10 +14,10 @@ namespace Epings.GUI {
 
         public MenuManager(CVerletSystemBase physicsSystem) {
             this.m_physicsSystem = physicsSystem;
-            // 0x11 (17) slots are pre-filled so that AddMenu and ChangeMenu can index by enum
-            // value without growing the list.
-            this.m_menus = new List<Menu>(0x11);
-            for (int i = 0; i < 0x11; i++) {
+            // One slot per menu up to ML_MAX is pre-filled so that AddMenu and ChangeMenu can index
+            // by enum value without growing the list.
+            this.m_menus = new List<Menu>((int) MENU_LIST.ML_MAX);
+            for (int i = 0; i < (int) MENU_LIST.ML_MAX; i++) {
                 this.m_menus.Add(new Menu((MENU_LIST) i));
             }
             this.m_currentMenu = MENU_LIST.ML_SPLASH;

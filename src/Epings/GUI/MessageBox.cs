@@ -39,22 +39,22 @@ namespace Epings.GUI {
             this.m_size = new CPointBase(size.x, size.y);
             // The text shadow sits 2 units right of and below the text. Example: position (100,
             // 50) puts it at (102, 52).
-            this.m_shadowPos = new CPointBase(position.x + 2f, position.y + 2f);
+            this.m_shadowPos = new CPointBase(position.x + _shadowOffset, position.y + _shadowOffset);
             // The border is anchored at the box centre, raised 2 units. Example: position (100,
             // 50) and size (200, 80) give (200, 88).
             this.m_borderPos = new CPointBase(position.x + (size.x * 0.5f), (position.y + (size.y * 0.5f)) - 2f);
             // The border shadow is offset by the same 2 units as the text shadow, relative to the
             // border.
-            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
+            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + _shadowOffset, this.m_borderPos.y + _shadowOffset);
         }
 
         public MessageBox(CPointBase position, CPointBase size, string text) {
             this.Init();
             this.m_position = new CPointBase(position.x, position.y);
             this.m_size = new CPointBase(size.x, size.y);
-            this.m_shadowPos = new CPointBase(position.x + 2f, position.y + 2f);
+            this.m_shadowPos = new CPointBase(position.x + _shadowOffset, position.y + _shadowOffset);
             this.m_borderPos = new CPointBase(position.x + (size.x * 0.5f), (position.y + (size.y * 0.5f)) - 2f);
-            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
+            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + _shadowOffset, this.m_borderPos.y + _shadowOffset);
             this.m_text = text;
         }
 
@@ -66,22 +66,22 @@ namespace Epings.GUI {
             this.Init();
             this.m_position = new CPointBase(position.x, position.y);
             this.m_size = new CPointBase(size.x, size.y);
-            this.m_shadowPos = new CPointBase(position.x + 2f, position.y + 2f);
+            this.m_shadowPos = new CPointBase(position.x + _shadowOffset, position.y + _shadowOffset);
             this.m_borderPos = new CPointBase(position.x + (size.x * 0.5f), (position.y + (size.y * 0.5f)) - 2f);
-            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
+            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + _shadowOffset, this.m_borderPos.y + _shadowOffset);
             this.m_text = text;
             this.m_fontHeight = fontHeight;
             this.m_font.Dispose();
-            this.m_font = new Font(this.m_fontName, (float) this.m_fontHeight);
+            this.m_font = new Font(this.m_fontName, this.m_fontHeight);
         }
 
         public MessageBox(CPointBase position, CPointBase size, string text, Button.ButtonPressCallback leftButtonPressCallback) {
             this.Init();
             this.m_position = new CPointBase(position.x, position.y);
             this.m_size = new CPointBase(size.x, size.y);
-            this.m_shadowPos = new CPointBase(position.x + 2f, position.y + 2f);
+            this.m_shadowPos = new CPointBase(position.x + _shadowOffset, position.y + _shadowOffset);
             this.m_borderPos = new CPointBase(position.x + (size.x * 0.5f), (position.y + (size.y * 0.5f)) - 2f);
-            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
+            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + _shadowOffset, this.m_borderPos.y + _shadowOffset);
             this.m_text = text;
             // The single button is labelled from the "MessageBoxOptionOk" string, placed 25 units
             // above the bottom edge and 20 left of the horizontal centre. Example: position (100,
@@ -93,9 +93,9 @@ namespace Epings.GUI {
             this.Init();
             this.m_position = new CPointBase(position.x, position.y);
             this.m_size = new CPointBase(size.x, size.y);
-            this.m_shadowPos = new CPointBase(position.x + 2f, position.y + 2f);
+            this.m_shadowPos = new CPointBase(position.x + _shadowOffset, position.y + _shadowOffset);
             this.m_borderPos = new CPointBase(position.x + (size.x * 0.5f), (position.y + (size.y * 0.5f)) - 2f);
-            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + 2f, this.m_borderPos.y + 2f);
+            this.m_borderShadowPos = new CPointBase(this.m_borderPos.x + _shadowOffset, this.m_borderPos.y + _shadowOffset);
             this.m_text = text;
             // The left button takes the "MessageBoxOptionYes" label, sits 100 left of centre and
             // is 70 wide. The right button sits 40 right of centre and is 50 wide, so the two stay
@@ -113,15 +113,15 @@ namespace Epings.GUI {
             // A pen keeps its own copy of the brush, so the brushes are released at once.
             using (HatchBrush borderBrush = new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorNormal))
             using (HatchBrush borderShadowBrush = new HatchBrush(HatchStyle.NarrowHorizontal, this.m_colorShadow, Color.Transparent)) {
-                this.m_borderPen = new Pen(borderBrush, (float) this.m_borderSize);
-                this.m_borderShadowPen = new Pen(borderShadowBrush, (float) this.m_borderSize);
+                this.m_borderPen = new Pen(borderBrush, this.m_borderSize);
+                this.m_borderShadowPen = new Pen(borderShadowBrush, this.m_borderSize);
             }
             this.m_position = null;
             this.m_size = null;
             this.m_shadowPos = null;
             this.m_borderPos = null;
             this.m_text = string.Empty;
-            this.m_font = new Font(this.m_fontName, (float) this.m_fontHeight);
+            this.m_font = new Font(this.m_fontName, this.m_fontHeight);
         }
 
         public void Dispose() {
