@@ -19,14 +19,12 @@ namespace Epings
         public float m_timePause = 0.25f;
 
         public Sound(ISound sound, string filepath)
-            : base()
         {
             m_sound = sound;
             m_soundFilepath = filepath;
         }
 
         public Sound(ISound sound, string filepath, bool playLooped)
-            : base()
         {
             m_sound = sound;
             m_soundFilepath = filepath;

@@ -109,7 +109,7 @@ namespace Epings.GUI
             m_fontName = "1979";
             m_fontHeight = fontHeight;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_shadowPos = new CPointBase(m_pos.x + 1.5f, m_pos.y + 1.5f);
             m_buttonPressCallback = buttonPressCallback;
@@ -126,7 +126,7 @@ namespace Epings.GUI
             m_fontName = "1979";
             m_fontHeight = fontHeight;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_shadowPos = new CPointBase(m_pos.x + 1.5f, m_pos.y + 1.5f);
             m_buttonPressCallback = buttonPressCallback;
@@ -143,7 +143,7 @@ namespace Epings.GUI
             m_fontName = "1979";
             m_fontHeight = fontHeight;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_shadowPos = new CPointBase(m_pos.x + 1.5f, m_pos.y + 1.5f);
             m_buttonPressValueCallback = buttonPressValueCallback;
@@ -179,7 +179,7 @@ namespace Epings.GUI
             m_fontName = "1979";
             m_fontHeight = fontHeight;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_shadowPos = new CPointBase(m_pos.x + 1.5f, m_pos.y + 1.5f);
             m_buttonPressValue2Callback = buttonPressValueCallback;
@@ -198,7 +198,7 @@ namespace Epings.GUI
             m_fontName = "1979";
             m_fontHeight = fontHeight;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_shadowPos = new CPointBase(m_pos.x + 1.5f, m_pos.y + 1.5f);
             m_buttonPressValueStrCallback = buttonPressValueCallback;

@@ -23,7 +23,7 @@ namespace Epings.GUI
             m_url = url;
             m_state = BUTTON_STATE.BS_NORMAL;
             m_pos = new CPointBase(pos);
-            m_size = new CPointBase(textWidth, (float)fontHeight);
+            m_size = new CPointBase(textWidth, fontHeight);
             m_colPos = new CPointBase(pos.x + (m_size.x * 0.5f), pos.y + (m_size.y * 0.5f));
             m_font = new Font("Agency FB", fontHeight, FontStyle.Underline);
         }

@@ -89,11 +89,10 @@ namespace Epings.GUI
                 return;
             }
 
-            CPointBase p = m_speechBubblePosition;
             // The enum value is used directly as an index into m_faceList, so the face images must
             // be added in the same order as FACE_EXPRESSIONS; FACE_MAX has no image and would
             // index past the end.
-            CFenleniaRenderUtil.DrawImage(g, m_faceList[(int)m_speechBubbleList[0].m_expression], p, m_speechBubbleSize); 
+            CFenleniaRenderUtil.DrawImage(g, m_faceList[(int)m_speechBubbleList[0].m_expression], m_speechBubblePosition, m_speechBubbleSize); 
 		}
 
 		public void DrawFront( Graphics g )
@@ -107,8 +106,7 @@ namespace Epings.GUI
             CFenleniaRenderUtil.SaveFontState();
             CFenleniaRenderUtil.SetTextFont("Arial", 12);
 
-            CPointBase p = m_speechBubbleTextPosition;
-            CFenleniaRenderUtil.DrawString(g, p, m_speechBubbleTextSize, m_speechBubbleList[0].m_message, Color.Yellow); 
+            CFenleniaRenderUtil.DrawString(g, m_speechBubbleTextPosition, m_speechBubbleTextSize, m_speechBubbleList[0].m_message, Color.Yellow); 
             CFenleniaRenderUtil.RestoreFontState();
 		}
 
