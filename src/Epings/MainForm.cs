@@ -160,9 +160,9 @@ namespace Epings
         public void SetDeveloperMode(bool developer)
         {
             m_developerMode = developer;
-            if (m_developerMode && verletTest != null)
+            if (m_developerMode && physicsSystem != null)
             {
-                verletTest.m_showMoreInfo = true;
+                physicsSystem.m_showMoreInfo = true;
             }
         }
 
@@ -206,7 +206,7 @@ namespace Epings
                     // The spinner is added to the physics system before the menu checks, so it
                     // exists even without a level. Only the user-placed attribute and the redraw
                     // depend on a level.
-                    Fenlenia.Verlet.CVerletObstacle newObstacle = verletTest.AddObstacleCircleRotator(new CPointBase(position.x, position.y), size, multiplier, false);
+                    Fenlenia.Verlet.CVerletObstacle newObstacle = physicsSystem.AddObstacleCircleRotator(new CPointBase(position.x, position.y), size, multiplier, false);
                     if (m_menuManager != null)
                     {
                         if (m_menuManager.GetCurrentMenu() != null)
@@ -302,8 +302,8 @@ namespace Epings
         void ClearLevel()
         {
             BulletManager.ClearBullets();
-            verletTest.Clear();
-            verletTest.Initialise();
+            physicsSystem.Clear();
+            physicsSystem.Initialise();
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace Epings
             }
             // Pausing stops physics updates, and the open message box also blocks Logic until the
             // player answers.
-            verletTest.Paused = true;
+            physicsSystem.Paused = true;
 
             m_messageBox = new GUI.MessageBox(
                 new Fenlenia.CPointBase(GetCorrectedPositionX(280), GetCorrectedPositionY(250)),
@@ -338,7 +338,7 @@ namespace Epings
 
         public void GameTimeRanOutFunction()
         {
-            verletTest.Paused = true;
+            physicsSystem.Paused = true;
 
             m_messageBox = new GUI.MessageBox(
                 new Fenlenia.CPointBase(GetCorrectedPositionX(280), GetCorrectedPositionY(250)),
@@ -396,14 +396,14 @@ namespace Epings
                     // normal gameplay logic
                     m_menuManager.GetCurrentMenu().TipTextUpdate(deltaTime);
                 }
-                if (verletTest.Paused)
+                if (physicsSystem.Paused)
                     return;
 
                 // is the tip text causing the pause?
                 if (m_menuManager.GetCurrentMenu().TipTextCausesPaused() && m_menuManager.GetMenu() == MENU_LIST.ML_GAME)
                     return;               
     
-                verletTest.Update(deltaTime);
+                physicsSystem.Update(deltaTime);
                 m_menuManager.Update(deltaTime);
 
                 m_staticDeltaTime += deltaTime;
@@ -435,7 +435,7 @@ namespace Epings
         }
 
         Fenlenia.CFenleniaTimer gameTimer;
-        Fenlenia.CVerletSystemBase verletTest;
+        Fenlenia.CVerletSystemBase physicsSystem;
         float m_staticDeltaTime;
         float m_splashDeltaTime;
 
@@ -495,12 +495,12 @@ namespace Epings
             {
                 Fenlenia.CFenleniaRenderUtil.SetTextFont("Arial", 10);
                 Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, Fenlenia.CPointBase.ZERO, String.Format("FPS: {0}", gameTimer.GetFramesPerSecond()), Color.Yellow);
-                Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, new Fenlenia.CPointBase(0, GetCorrectedPositionY(16)), String.Format("Force: {0}, {1}", verletTest.GetForce().x, verletTest.GetForce().y), Color.Yellow);
+                Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, new Fenlenia.CPointBase(0, GetCorrectedPositionY(16)), String.Format("Force: {0}, {1}", physicsSystem.GetForce().x, physicsSystem.GetForce().y), Color.Yellow);
 
                 Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, new Fenlenia.CPointBase(0, GetCorrectedPositionY(32)), String.Format("Mouse: {0}, {1}", (int)curMousePos.x, (int)curMousePos.y), Color.Yellow);
                 if (m_menuManager.GetCurrentMenu().GetLevel()!=null)
                 {
-                    Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, new Fenlenia.CPointBase(0, GetCorrectedPositionY(48)), String.Format("Objects: {0}, Total Objects: {1}, Points: {2}, Constraints: {3}", verletTest.GetNumObjects(), m_menuManager.GetCurrentMenu().GetLevel().GetDropPortalNumberEpingsDropped(), verletTest.GetNumPoints(), verletTest.GetNumConstraints()), Color.Yellow);
+                    Fenlenia.CFenleniaRenderUtil.DrawString(e.Graphics, new Fenlenia.CPointBase(0, GetCorrectedPositionY(48)), String.Format("Objects: {0}, Total Objects: {1}, Points: {2}, Constraints: {3}", physicsSystem.GetNumObjects(), m_menuManager.GetCurrentMenu().GetLevel().GetDropPortalNumberEpingsDropped(), physicsSystem.GetNumPoints(), physicsSystem.GetNumConstraints()), Color.Yellow);
                 }
             }
 
@@ -660,7 +660,7 @@ namespace Epings
         /// </summary>
         public void CreateMenu()
         {
-            m_menuManager = new GUI.MenuManager(verletTest);
+            m_menuManager = new GUI.MenuManager(physicsSystem);
 
             // suslpash menu
             GUI.Menu menuSplash = m_menuManager.NewMenu(MENU_LIST.ML_SPLASH);
@@ -940,7 +940,7 @@ namespace Epings
                     GUI.Menu gameMenu = m_menuManager.GetMenu(MENU_LIST.ML_GAME);
                     gameMenu.SetGameHUD(information, GameHUDDeviceDropCallback, GameEpingsAllSavedFunction, GameHUDMenuButtonClickCallback, GameTimeRanOutFunction);
 
-                    menu.UpdateStaticTextFieldThumb("lvlThumbnail", information.GetLevelThumbnail(verletTest, m_lastDeltaTime));
+                    menu.UpdateStaticTextFieldThumb("lvlThumbnail", information.GetLevelThumbnail(physicsSystem, m_lastDeltaTime));
                 }
             }
             menu.UpdateStaticTextField("mainTextField", menu.GetButtonStringUnderMouse());
@@ -1042,7 +1042,7 @@ namespace Epings
         }
 
         /// <summary>
-        /// f.Run blocks until the editor's own loop ends. Meanwhile this form is hidden, its logic
+        /// editor.Run blocks until the editor's own loop ends. Meanwhile this form is hidden, its logic
         /// is stopped and sound is muted. Afterwards sound and music are restored from the saved
         /// preferences, not from their state before.
         /// </summary>
@@ -1062,10 +1062,9 @@ namespace Epings
             // press the Editor button a second time.
             m_mouseLeftDown = false;
             
-            EpingsLevelEditor f = new EpingsLevelEditor();
-            f.Run();
-            f.Close();
-            f = null;
+            EpingsLevelEditor editor = new EpingsLevelEditor();
+            editor.Run();
+            editor.Close();
             m_formActivated = true;
 
             // resore who knows if we should play them or not
@@ -1334,8 +1333,7 @@ namespace Epings
             PlayerInteraction.Instance.MainForm = this;
 
             // scale the size of the window by the DPI
-            SizeF autoscaleDimen = AutoScaleDimensions;
-            mScaleX = autoscaleDimen.Width / 6; // width
+            mScaleX = AutoScaleDimensions.Width / 6; // width
             mScaleY = AutoScaleDimensions.Height / 13; // height
             
             // The layout is designed for an 800×600 client area, multiplied by the scale. The
@@ -1345,8 +1343,8 @@ namespace Epings
 
             // The physics system must exist before CreateMenu, because MenuManager is built around
             // it.
-            verletTest = new Fenlenia.CVerletSystemBase(GameObjectHitActionFunction);
-            verletTest.Initialise();
+            physicsSystem = new Fenlenia.CVerletSystemBase(GameObjectHitActionFunction);
+            physicsSystem.Initialise();
 
             curMousePos = new Fenlenia.CPointBase(0, 0);
 
@@ -1516,7 +1514,7 @@ namespace Epings
                 PlayerInteraction.Instance.LevelFinishCash,
                 PlayerInteraction.Instance.LevelFinishEpingsSaved,
                 PlayerInteraction.Instance.LevelFinishEpingsDied,
-                ((float)PlayerInteraction.Instance.LevelFinishEpingsSaved / (float)(PlayerInteraction.Instance.LevelFinishEpingsSaved + PlayerInteraction.Instance.LevelFinishEpingsDied))*100.0f);
+                ((float)PlayerInteraction.Instance.LevelFinishEpingsSaved / (PlayerInteraction.Instance.LevelFinishEpingsSaved + PlayerInteraction.Instance.LevelFinishEpingsDied))*100.0f);
             menu.AddStaticTextField(new GUI.StaticTextField("mainTextField", new Fenlenia.CPointBase(GetCorrectedPositionX(150), GetCorrectedPositionY(150)), new Fenlenia.CPointBase(GetCorrectedPositionX(500), GetCorrectedPositionY(250)), statisticsText, 16));
             menu.AddStaticTextField(new GUI.StaticTextField("levelTextField", new Fenlenia.CPointBase(GetCorrectedPositionX(150), GetCorrectedPositionY(350)), new Fenlenia.CPointBase(GetCorrectedPositionX(500), GetCorrectedPositionY(50)), " ", 16));
         }
@@ -1622,10 +1620,9 @@ namespace Epings
 
         private void OnKeyPress(object sender, KeyPressEventArgs e)
         {
-            // 0x1B is the Escape character. Escape goes back one level from the level and campaign
-            // choice menus and asks before quitting from the main menu. Every other menu goes
-            // straight to the main menu.
-            if (e.KeyChar == 0x1B) // escape
+            // Escape goes back one level from the level and campaign choice menus and asks before
+            // quitting from the main menu. Every other menu goes straight to the main menu.
+            if (e.KeyChar == (char)Keys.Escape)
             {
                 if (m_menuManager.GetMenu() == MENU_LIST.ML_LEVEL_CHOICE)
                 {

@@ -195,16 +195,15 @@ namespace Epings.GUI
 						{
 							m_obstacleObject = new CVerletObstacle();
 
-							// This is the centre of the button, despite the variable name. The
-							// icon radius is 40% of the button width, which is 20 for a 50×50
-							// button.
-							CPointBase size = new CPointBase(m_buttonPosition.x + m_buttonSize.x * 0.5f, m_buttonPosition.y + m_buttonSize.y * 0.5f);
+							// The spinner sits in the centre of the button. The icon radius is
+							// 40% of the button width, which is 20 for a 50×50 button.
+							CPointBase spinnerPosition = new CPointBase(m_buttonPosition.x + m_buttonSize.x * 0.5f, m_buttonPosition.y + m_buttonSize.y * 0.5f);
 							m_size = m_buttonSize.x * 0.4f;
 
 							// Spin speed is multiplier × 5, negated when inverted. The same
 							// formula is used for the drop callback, so the icon spins exactly
 							// like the device that gets placed.
-							m_obstacleObject.CreateCircleRotating(size, m_size, m_multiplier * 5.0f * (m_inverted ? -1.0f : 1.0f), OBSTACLE_ATTRIBUTES.OBSTACLE_COLLIDABLE | OBSTACLE_ATTRIBUTES.OBSTACLE_VISIBLE);
+							m_obstacleObject.CreateCircleRotating(spinnerPosition, m_size, m_multiplier * 5.0f * (m_inverted ? -1.0f : 1.0f), OBSTACLE_ATTRIBUTES.OBSTACLE_COLLIDABLE | OBSTACLE_ATTRIBUTES.OBSTACLE_VISIBLE);
 
 							m_buttonType = type;
 						}
@@ -564,9 +563,7 @@ namespace Epings.GUI
 
 			public CVerletObstacle FindObstacleHoveredOver()
 			{
-				List<CVerletObstacle> obList = m_physicsSystem.GetObstacleList();
-
-				foreach (CVerletObstacle ob in obList)
+				foreach (CVerletObstacle ob in m_physicsSystem.GetObstacleList())
 				{
 					// Only visible, initialised, user-placed obstacles that are not hidden can be
 					// picked for deletion. Level geometry is never returned.
@@ -579,9 +576,7 @@ namespace Epings.GUI
 						{
 							case OBSTACLE_TYPE.OBSTACLE_CIRCLE:
 								{
-									CPointBase position = ob.m_position;
-
-									if (CFenleniaCollisionUtil.PointCircleCollideFast(m_lastMousePos, position, ob.m_radius) == POINT_CLASSIFICATION.INSIDE)
+									if (CFenleniaCollisionUtil.PointCircleCollideFast(m_lastMousePos, ob.m_position, ob.m_radius) == POINT_CLASSIFICATION.INSIDE)
 									{
 										return ob;
 									}
@@ -589,7 +584,7 @@ namespace Epings.GUI
 								break;
 							case OBSTACLE_TYPE.OBSTACLE_BOX:
 								{
-									if (CFenleniaCollisionUtil.PointBoxCollide(m_lastMousePos, new CPointBase(ob.m_position.x, ob.m_position.y), new CPointBase(ob.m_size.x, ob.m_size.y)) == POINT_CLASSIFICATION.INSIDE)
+									if (CFenleniaCollisionUtil.PointBoxCollide(m_lastMousePos, ob.m_position, ob.m_size) == POINT_CLASSIFICATION.INSIDE)
 									{
 										return ob;
 									}

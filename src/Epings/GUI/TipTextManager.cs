@@ -89,18 +89,18 @@ namespace Epings.GUI {
                 this.msgBox = null;
                 int index = -1;
                 float currentTime = 0f;
-                foreach (TipTextEntry entry2 in this._tipTextlist) {
+                foreach (TipTextEntry tip in this._tipTextlist) {
                     index++;
                     // Shown tips and non-"TIMED" entries (compared case-insensitively) add their
                     // offset plus the time they were shown to the running schedule. Example: a tip
                     // with offset 3 that was shown for 5 moves the next tip's start by 8.
-                    if (entry2.AlreadyShown || (string.Compare(entry2.EventType, "TIMED", true) != 0)) {
-                        currentTime += entry2.OffsetTime + entry2.ElapsedShownTime;
+                    if (tip.AlreadyShown || (string.Compare(tip.EventType, "TIMED", true) != 0)) {
+                        currentTime += tip.OffsetTime + tip.ElapsedShownTime;
                     } else {
-                        if (this.elapsedTime >= (currentTime + entry2.OffsetTime)) {
+                        if (this.elapsedTime >= (currentTime + tip.OffsetTime)) {
                             this.currentShownTip = index;
-                            entry2.ElapsedShownTime = 0f;
-                            this.msgBox = new MessageBox(entry2.Pos, entry2.Size, entry2.Text);
+                            tip.ElapsedShownTime = 0f;
+                            this.msgBox = new MessageBox(tip.Pos, tip.Size, tip.Text);
                         }
                         // Only the first pending TIMED tip is considered. If its start time has
                         // not yet been reached, the later tips wait behind it.
