@@ -81,7 +81,7 @@ namespace Epings
                     // Each slot holds the obstacles of one type. The slot index is the obstacle
                     // type's enum value cast to int, so CIRCLE and BOX each read their own list
                     // below.
-                    List<CVerletObstacle>[] outObstacles = new List<CVerletObstacle>[5];
+                    List<CVerletObstacle>[] outObstacles = new List<CVerletObstacle>[(int)OBSTACLE_TYPE.OBSTACLE_MAX];
 
                     // Split the obstacles up so we can count them and reconstruct them during loading.
                     foreach (CVerletObstacle obstacle in obstacleList)
@@ -102,7 +102,7 @@ namespace Epings
                     }
 
                     // Make sure no list is null.
-                    for (int i = 0; i < 5; ++i)
+                    for (int i = 0; i < (int)OBSTACLE_TYPE.OBSTACLE_MAX; ++i)
                     {
                         // A type with no obstacles at all never got a list in the loop above.
                         // Filling the gaps lets the Count reads below work on an empty level,
@@ -125,11 +125,11 @@ namespace Epings
                     // loops walk. A count of 3 is therefore followed by exactly ObstacleCircle0 to
                     // ObstacleCircle2.
                     saveStr += "  <LevelInformation string=\"ObstacleCircleCount\" dataType=\"INTEGER\" data=\"" +
-                               outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_CIRCLE)].Count +
+                               outObstacles[(int)OBSTACLE_TYPE.OBSTACLE_CIRCLE].Count +
                                "\"></LevelInformation>\r\n";
 
                     saveStr += "  <LevelInformation string=\"ObstacleBoxCount\" dataType=\"INTEGER\" data=\"" +
-                               outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_BOX)].Count +
+                               outObstacles[(int)OBSTACLE_TYPE.OBSTACLE_BOX].Count +
                                "\"></LevelInformation>\r\n";
 
                     // This count is taken from the level data, and the LevelDevice entries below
@@ -152,63 +152,63 @@ namespace Epings
 
 
                     // Save the parameters for all the drop portals.
-                    int i2 = 0;
+                    int index = 0;
                     // Each drop portal becomes a group of elements whose tag is the prefix plus a
                     // running number starting at 0. The string attribute names the field. The
                     // count above tells a reader how many numbered groups to expect.
-                    foreach (DropPortal dp in _levelData.GetDropPortals())
+                    foreach (DropPortal portal in _levelData.GetDropPortals())
                     {
-                        String prefix = "DropPortal" + (i2).ToString();
+                        String prefix = "DropPortal" + index.ToString();
 
                         saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_dropPortalPosition.x +
+                                   portal.m_dropPortalPosition.x +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"posy\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_dropPortalPosition.y +
+                                   portal.m_dropPortalPosition.y +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"width\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_dropPortalSize.x +
+                                   portal.m_dropPortalSize.x +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"height\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_dropPortalSize.y +
+                                   portal.m_dropPortalSize.y +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"epingDropX\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_epingDropX +
+                                   portal.m_epingDropX +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"epingDropY\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_epingDropY +
+                                   portal.m_epingDropY +
                                    "\"></" + prefix + ">\r\n";
 
                         // This is the only drop portal field tagged INTEGER; the rest are FLOAT.
                         saveStr += "  <" + prefix + " string=\"epingDropWidth\" dataType=\"INTEGER\" data=\"" +
-                                   dp.m_epingDropWidth +
+                                   portal.m_epingDropWidth +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"epingDropSpecX\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_epingDropSpecX +
+                                   portal.m_epingDropSpecX +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"epingDropSpecFreq\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_epingDropSpecFreq +
+                                   portal.m_epingDropSpecFreq +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"epingHealth\" dataType=\"FLOAT\" data=\"" +
-                                   dp.m_epingHealth +
+                                   portal.m_epingHealth +
                                    "\"></" + prefix + ">\r\n\r\n";
 
-                        i2++;
+                        index++;
                     }
 
                     // Save the parameters for all the circular obstacles.
-                    i2 = 0;
-                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_CIRCLE)])
+                    index = 0;
+                    foreach (CVerletObstacle obs in outObstacles[(int)OBSTACLE_TYPE.OBSTACLE_CIRCLE])
                     {
-                        String prefix = "ObstacleCircle" + (i2).ToString();
+                        String prefix = "ObstacleCircle" + index.ToString();
 
                         saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
                                    obs.m_position.x +
@@ -238,14 +238,14 @@ namespace Epings
                                    obs.m_angularRotation +
                                    "\"></" + prefix + ">\r\n\r\n";
 
-                        i2++;
+                        index++;
                     }
 
                     // Save the parameters for all the box obstacles.
-                    i2 = 0;
-                    foreach (CVerletObstacle obs in outObstacles[(int)(OBSTACLE_TYPE.OBSTACLE_BOX)])
+                    index = 0;
+                    foreach (CVerletObstacle obs in outObstacles[(int)OBSTACLE_TYPE.OBSTACLE_BOX])
                     {
-                        String prefix = "ObstacleBox" + (i2).ToString();
+                        String prefix = "ObstacleBox" + index.ToString();
 
                         saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
                                    obs.m_position.x +
@@ -269,94 +269,94 @@ namespace Epings
                                    obs.HasAttribute(OBSTACLE_ATTRIBUTES.OBSTACLE_INVERT) +
                                    "\"></" + prefix + ">\r\n\r\n";
 
-                        i2++;
+                        index++;
                     }
 
-                    for (int i3 = 0; i3 < _levelData.GetNumLevelObjects(); ++i3)
+                    for (int i = 0; i < _levelData.GetNumLevelObjects(); ++i)
                     {
-                        LevelObject lo = _levelData.GetLevelObjectByIndex(i3);
+                        LevelObject levelObject = _levelData.GetLevelObjectByIndex(i);
 
-                        String prefix = "LevelDevice" + (i3).ToString();
+                        String prefix = "LevelDevice" + i.ToString();
 
                         // Each device type writes its own field set, always starting with the type
                         // as an integer so a reader can tell which fields follow. Only the gravity
                         // turret writes rotation and lockon. The two missile turrets share the
                         // same four fields.
-                        switch (lo.m_type)
+                        switch (levelObject.m_type)
                         {
                             case LevelObject.OBJECT_TYPE.GRAVITY_TURRET_OBJECT:
                                 // The enum is cast to int, so the file holds the numeric value of
                                 // the type rather than its name.
                                 saveStr += "  <" + prefix + " string=\"type\" dataType=\"INTEGER\" data=\"" +
-                                           (int)lo.m_type +
+                                           (int)levelObject.m_type +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.x +
+                                           levelObject.m_position.x +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posy\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.y +
+                                           levelObject.m_position.y +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"rotation\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_rotation +
+                                           levelObject.m_rotation +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"strength\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_strength +
+                                           levelObject.m_strength +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"lockon\" dataType=\"BOOL\" data=\"" +
-                                           lo.m_lockon +
+                                           levelObject.m_lockon +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"range\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_range +
+                                           levelObject.m_range +
                                            "\"></" + prefix + ">\r\n\r\n";
                                 break;
 
                             case LevelObject.OBJECT_TYPE.MISSILE_TURRET:
                                 saveStr += "  <" + prefix + " string=\"type\" dataType=\"INTEGER\" data=\"" +
-                                           (int)lo.m_type +
+                                           (int)levelObject.m_type +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.x +
+                                           levelObject.m_position.x +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posy\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.y +
+                                           levelObject.m_position.y +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"strength\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_strength +
+                                           levelObject.m_strength +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"range\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_range +
+                                           levelObject.m_range +
                                            "\"></" + prefix + ">\r\n\r\n";
                                 break;
 
                             case LevelObject.OBJECT_TYPE.ANTI_MISSILE_TURRET:
                                 saveStr += "  <" + prefix + " string=\"type\" dataType=\"INTEGER\" data=\"" +
-                                           (int)lo.m_type +
+                                           (int)levelObject.m_type +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.x +
+                                           levelObject.m_position.x +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"posy\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_position.y +
+                                           levelObject.m_position.y +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"strength\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_strength +
+                                           levelObject.m_strength +
                                            "\"></" + prefix + ">\r\n";
 
                                 saveStr += "  <" + prefix + " string=\"range\" dataType=\"FLOAT\" data=\"" +
-                                           lo.m_range +
+                                           levelObject.m_range +
                                            "\"></" + prefix + ">\r\n\r\n";
                                 break;
                         }
@@ -364,11 +364,11 @@ namespace Epings
 
                     // Tip texts are numbered by their list index, matching TipTextCount written
                     // above.
-                    for (int i3 = 0; i3 < _levelData.TipTextManager.TipTextList.Count; ++i3)
+                    for (int i = 0; i < _levelData.TipTextManager.TipTextList.Count; ++i)
                     {
-                        TipTextManager.TipTextEntry tipTEntry = _levelData.TipTextManager.TipTextList[i3];
+                        TipTextManager.TipTextEntry tipTextEntry = _levelData.TipTextManager.TipTextList[i];
 
-                        String prefix = "TipText" + (i3).ToString();
+                        String prefix = "TipText" + i.ToString();
 
                         // Every tip is saved with the event type TIMED. It is shown according to
                         // its offset and shown times below.
@@ -379,31 +379,31 @@ namespace Epings
                         // The tip text is escaped for the XML attribute; loading gives it back as
                         // stored.
                         saveStr += "  <" + prefix + " string=\"text\" dataType=\"STRING\" data=\"" +
-                                   System.Security.SecurityElement.Escape(tipTEntry.Text) +
+                                   System.Security.SecurityElement.Escape(tipTextEntry.Text) +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"offsetTime\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.OffsetTime +
+                                   tipTextEntry.OffsetTime +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"shownTime\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.ShownTime +
+                                   tipTextEntry.ShownTime +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"posx\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.PosX +
+                                   tipTextEntry.PosX +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"posy\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.PosY +
+                                   tipTextEntry.PosY +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"width\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.Width +
+                                   tipTextEntry.Width +
                                    "\"></" + prefix + ">\r\n";
 
                         saveStr += "  <" + prefix + " string=\"height\" dataType=\"FLOAT\" data=\"" +
-                                   tipTEntry.Height +
+                                   tipTextEntry.Height +
                                    "\"></" + prefix + ">\r\n\r\n";
                     }
 
