@@ -89,7 +89,7 @@ namespace Epings
                     // when the value is the same. Renaming "A" to "B" and then to "C" leaves
                     // PreviousTitle as "B", so UpdateLevel can no longer find the entry still
                     // titled "A".
-                    _titleChanged = (_title == value ? false : true);
+                    _titleChanged = _title != value;
                     _previousTitle = _title;
                     _title = value;
                     if (_titleChanged)

@@ -483,8 +483,8 @@ namespace Epings.LevelEditor
 
         private void FormEditLevelDetails_KeyPress(object sender, KeyPressEventArgs e) 
         {
-            // 27 is Escape. KeyPreview lets the form see it before the focused control.
-            if (e.KeyChar == 27) 
+            // KeyPreview lets the form see Escape before the focused control.
+            if (e.KeyChar == (char)Keys.Escape) 
             {
                 Close();
             }
@@ -543,16 +543,16 @@ namespace Epings.LevelEditor
                 _updatingSelectedEvent = true;
                 textBoxText.Text = entry.Text;
 
-                TimeSpan ts = CalculateOffsetTime(entry);
-                TimeSpan ts2 = new TimeSpan(0, 0, 0, 0, (int)(entry.ShownTime * 1000));
+                TimeSpan offsetTime = CalculateOffsetTime(entry);
+                TimeSpan shownTime = new TimeSpan(0, 0, 0, 0, (int)(entry.ShownTime * 1000));
 
-                numericUpDownMilliseconds.Value = ts.Milliseconds;
-                numericUpDownSeconds.Value = ts.Seconds;
-                numericUpDownMinutes.Value = ts.Minutes;
+                numericUpDownMilliseconds.Value = offsetTime.Milliseconds;
+                numericUpDownSeconds.Value = offsetTime.Seconds;
+                numericUpDownMinutes.Value = offsetTime.Minutes;
 
-                numericUpDownDurationMilliseconds.Value = ts2.Milliseconds;
-                numericUpDownDurationSeconds.Value = ts2.Seconds;
-                numericUpDownDurationMinutes.Value = ts2.Minutes;
+                numericUpDownDurationMilliseconds.Value = shownTime.Milliseconds;
+                numericUpDownDurationSeconds.Value = shownTime.Seconds;
+                numericUpDownDurationMinutes.Value = shownTime.Minutes;
 
                 _updatingSelectedEvent = false;
             }

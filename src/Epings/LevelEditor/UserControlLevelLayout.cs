@@ -57,22 +57,22 @@ namespace Epings.LevelEditor
         public void ReloadLevelLayout()
         {
             this.treeViewLevelLayout.Nodes.Clear();
-            TreeNode node = new TreeNode(this._levelLayout.CampaignName);
-            TreeNode node2 = null;
+            TreeNode rootNode = new TreeNode(this._levelLayout.CampaignName);
+            TreeNode selectedNode = null;
             foreach (LevelEdLevelLayout.LevelEdLevelLayoutData data in this._levelLayout.GetLevelLayoutList())
             {
-                TreeNode node3 = new TreeNode(data.Title);
+                TreeNode levelNode = new TreeNode(data.Title);
                 if (data.Title == this._selectedLevel)
                 {
-                    node2 = node3;
+                    selectedNode = levelNode;
                 }
-                node.Nodes.Add(node3);
+                rootNode.Nodes.Add(levelNode);
             }
-            node.Expand();
-            this.treeViewLevelLayout.Nodes.Add(node);
-            if (node2 != null)
+            rootNode.Expand();
+            this.treeViewLevelLayout.Nodes.Add(rootNode);
+            if (selectedNode != null)
             {
-                this.treeViewLevelLayout.SelectedNode = node2;
+                this.treeViewLevelLayout.SelectedNode = selectedNode;
             }
             else if ((this.treeViewLevelLayout.Nodes.Count == 1) && (this.treeViewLevelLayout.Nodes[0].Nodes.Count > 0))
             {
@@ -127,8 +127,7 @@ namespace Epings.LevelEditor
                     this._selectedLevelLayoutData = levelLayoutLevelData;
                     this.LevelData.ClearLevel();
                     this.LevelData.InitLevel(levelLayoutLevelData.Filepath, false);
-                    LevelEdLevelLayout.LevelEdLevelLayoutData data2 = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
-                    using (FormEditLevelDetails details = new FormEditLevelDetails { PhysicsSystem = this.PhysicsSystem, LevelData = this.LevelData, LevelInformation = data2, SaveLevelFunction = new FormEditLevelDetails.SaveLevel(this.SaveLevel) })
+                    using (FormEditLevelDetails details = new FormEditLevelDetails { PhysicsSystem = this.PhysicsSystem, LevelData = this.LevelData, LevelInformation = levelLayoutLevelData, SaveLevelFunction = new FormEditLevelDetails.SaveLevel(this.SaveLevel) })
                     {
                         details.ShowDialog();
                     }
@@ -143,20 +142,20 @@ namespace Epings.LevelEditor
         {
             get
             {
-                bool flag = false;
+                bool hasChanged = false;
                 if (this.LevelData != null)
                 {
-                    flag |= this.LevelData.HasChanged;
+                    hasChanged |= this.LevelData.HasChanged;
                 }
                 if (this.SelectedLevelLayoutData != null)
                 {
-                    flag |= this.SelectedLevelLayoutData.HasChanged;
+                    hasChanged |= this.SelectedLevelLayoutData.HasChanged;
                 }
                 if (this.LevelLayout != null)
                 {
-                    flag |= this.LevelLayout.HasChanged;
+                    hasChanged |= this.LevelLayout.HasChanged;
                 }
-                return flag;
+                return hasChanged;
             }
         }
 
@@ -463,28 +462,28 @@ namespace Epings.LevelEditor
         /// </summary>
         private void toolStripButtonMoveLevelDown_Click(object sender, EventArgs e)
         {
-            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayout = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
-            if (levelLayout == null)
+            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutLevelData = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
+            if (levelLayoutLevelData == null)
             {
                 MessageBox.Show(StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedMoveLevelDownMessage"), StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedTitle"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
-                this._levelLayout.MoveLevelDown(levelLayout);
+                this._levelLayout.MoveLevelDown(levelLayoutLevelData);
                 this.UpdateLevelLayout();
             }
         }
 
         private void toolStripButtonMoveLevelUp_Click(object sender, EventArgs e)
         {
-            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayout = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
-            if (levelLayout == null)
+            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutLevelData = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
+            if (levelLayoutLevelData == null)
             {
                 MessageBox.Show(StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedMoveLevelUpMessage"), StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedTitle"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
-                this._levelLayout.MoveLevelUp(levelLayout);
+                this._levelLayout.MoveLevelUp(levelLayoutLevelData);
                 this.UpdateLevelLayout();
             }
         }
@@ -552,14 +551,14 @@ namespace Epings.LevelEditor
 
         private void toolStripButtonRemoveLevel_Click(object sender, EventArgs e)
         {
-            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayout = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
-            if (levelLayout == null)
+            LevelEdLevelLayout.LevelEdLevelLayoutData levelLayoutLevelData = this._levelLayout.FindLevelLayoutByTitle(this._selectedLevel);
+            if (levelLayoutLevelData == null)
             {
                 MessageBox.Show(StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedRemoveMessage"), StringHelper.Get("LevelEditorLevelLayoutNoLevelSelectedTitle"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
-                this._levelLayout.RemoveLevel(levelLayout);
+                this._levelLayout.RemoveLevel(levelLayoutLevelData);
                 this.UpdateLevelLayout();
             }
         }
