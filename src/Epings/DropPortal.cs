@@ -481,18 +481,18 @@ namespace Epings
 
                 // TONGUE AND DROOL DRAWING
 
-                float theta = (float)Math.Sin((360f * ZeroOne) * 0.01745f);
-                float theta2 = (float)Math.Cos((360f * ZeroOne) * 0.01745f);
+                float sine = (float)Math.Sin((360f * ZeroOne) * 0.01745f);
+                float cosine = (float)Math.Cos((360f * ZeroOne) * 0.01745f);
 
-                float etoy = theta * 12.5f;
-                float etostar_s = theta * 5f;
-                float etoy2 = theta2 * 12.5f;
-                float etostar_s2 = theta2 * 5f;
+                float swirl_orbit_x = sine * 12.5f;
+                float drool_orbit_x = sine * 5f;
+                float swirl_orbit_y = cosine * 12.5f;
+                float drool_orbit_y = cosine * 5f;
 
                 float tongue_off_x = (m_epingPortalWidth - 120f) * 0.5f;
                 float tongue_off_x2 = (m_epingPortalWidth - 30f) * 0.5f;
-                float dpp_tr2_x = m_dropPortalPosition.x - (m_epingPortalWidth - 105f) * 0.5f;
-                float dpp_tr_x = m_dropPortalPosition.x - (m_epingPortalWidth - 45f) * 0.5f;
+                float drool_swirl_x = m_dropPortalPosition.x - (m_epingPortalWidth - 105f) * 0.5f;
+                float circular_drool_x = m_dropPortalPosition.x - (m_epingPortalWidth - 45f) * 0.5f;
 
                 float offset_y_tongue = m_dropPortalPosition.y + m_dropPortalSize.y * 0.15f; // silver spot
                 float offset_y_tongue_tip = m_dropPortalPosition.y + m_dropPortalSize.y * 0.6f; // tongue tip
@@ -508,33 +508,33 @@ namespace Epings
                                 10f, 10f);
 
                 // drool swirl thingy
-                g.DrawEllipse(m_whitePen, dpp_tr2_x, offset_y_tongue,
+                g.DrawEllipse(m_whitePen, drool_swirl_x, offset_y_tongue,
                             25f, 25f);
-                g.DrawEllipse(m_whitePen, 10f + etoy + dpp_tr2_x, 10f + etoy2 + offset_y_tongue,
+                g.DrawEllipse(m_whitePen, 10f + swirl_orbit_x + drool_swirl_x, 10f + swirl_orbit_y + offset_y_tongue,
                             5f, 5f);
-                g.DrawEllipse(m_whitePen, 11f + dpp_tr2_x, 11f + offset_y_tongue,
+                g.DrawEllipse(m_whitePen, 11f + drool_swirl_x, 11f + offset_y_tongue,
                             3f, 3f);
 
                 // tongue connect
-                g.DrawLine(m_whitePen, 12.5f + etoy + dpp_tr2_x, 12.5f + etoy2 + offset_y_tongue,
+                g.DrawLine(m_whitePen, 12.5f + swirl_orbit_x + drool_swirl_x, 12.5f + swirl_orbit_y + offset_y_tongue,
                                         5f + m_epingDropLocX - (tongue_off_x2), 5f + offset_y + offset_y_tongue_tip);
 
                 // circular drool
-                g.DrawEllipse(m_whitePen, dpp_tr_x, 20f + offset_y_tongue,
+                g.DrawEllipse(m_whitePen, circular_drool_x, 20f + offset_y_tongue,
                                 25f, 25f);
-                g.DrawEllipse(m_whitePen, 10f + (-etoy) + dpp_tr_x, 30f + etoy2 + offset_y_tongue,
+                g.DrawEllipse(m_whitePen, 10f + (-swirl_orbit_x) + circular_drool_x, 30f + swirl_orbit_y + offset_y_tongue,
                             5f, 5f);
-                g.DrawEllipse(m_whitePen, 11f + dpp_tr_x, 31f + offset_y_tongue,
+                g.DrawEllipse(m_whitePen, 11f + circular_drool_x, 31f + offset_y_tongue,
                             3f, 3f);
 
                 // tongue connect
-                g.DrawEllipse(m_whitePen, 3f + (-etostar_s) + m_dropPortalPosition.x - tongue_off_x,
-                                3f + etostar_s2 + offset_y_tongue_base,
+                g.DrawEllipse(m_whitePen, 3f + (-drool_orbit_x) + m_dropPortalPosition.x - tongue_off_x,
+                                3f + drool_orbit_y + offset_y_tongue_base,
                                 3f, 3f);
 
-                g.DrawLine(m_whitePen, 12.5f + (-etoy) + dpp_tr_x, 32.5f + etoy2 + offset_y_tongue,
-                            5f + (-etostar_s) + m_dropPortalPosition.x - tongue_off_x,
-                            5f + etostar_s2 + offset_y_tongue_base);
+                g.DrawLine(m_whitePen, 12.5f + (-swirl_orbit_x) + circular_drool_x, 32.5f + swirl_orbit_y + offset_y_tongue,
+                            5f + (-drool_orbit_x) + m_dropPortalPosition.x - tongue_off_x,
+                            5f + drool_orbit_y + offset_y_tongue_base);
             }
         } // END DRAW
         #endregion DRAW
